@@ -1,0 +1,22 @@
+// The host's part (what the Unity player does for the scripts): registers the scenes and prefabs,
+// loads the first scene and runs the frame loop, reading the user's typed commands from standard input.
+using System;
+using StandIn;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		Scenes.RegisterAll();
+		Driver.LoadScene(Scenes.First);
+		Driver.Frame();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			Console.WriteLine(Commands.Execute(line));
+		}
+		UnityEngine.Application.Quit();
+	}
+}
