@@ -150,7 +150,7 @@ namespace UnityEngine
 		public string text { get { return m_Text; } }
 		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
 	}
-	public class Sprite : Object { }
+	public class Sprite : Object { public bool packed; }
 	public class Texture : Object { public int width, height; }
 }
 
