@@ -28,6 +28,8 @@ namespace StandIn
 		public static readonly List<Exception> Errors = new List<Exception>();
 		/// <summary>Called at the end of each frame, after the scripts (the Photon stand-in's send tick, for example).</summary>
 		public static event Action EndOfFrame;
+		/// <summary>Raised at the end of Reset, so the other stand-ins (Photon, …) forget their state too.</summary>
+		public static event Action OnReset;
 
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
 
@@ -54,6 +56,7 @@ namespace StandIn
 			s_PendingScene = null; CurrentScene = "";
 			Time.time = 0; Time.frameCount = 0;
 			PlayerPrefs.Load();
+			OnReset?.Invoke();
 		}
 
 		public static void LoadScene(string name)

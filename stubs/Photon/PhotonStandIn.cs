@@ -1,0 +1,53 @@
+// The Photon PUN stand-in's own calls (not Photon API; the game's Photon server is not rebuilt here):
+// what the other players would do. The player's typed commands and the tests use them to list rooms of
+// other players, let passive peers join or leave the current room, instantiate a peer's objects (not
+// mine), set the ping, and read or feed what OnPhotonSerializeView writes or reads. The stand-in forgets
+// all of it when StandIn.Driver.Reset() runs.
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using UnityEngine;
+
+public static class PhotonStandIn
+{
+	/// <summary>Lists a room of other players (playerCount passive peers, "Player2", "Player3", …) on the server;
+	/// lobbyProperties are its custom properties, all shown in the lobby's list. Replaces a listed room of that name.</summary>
+	public static void ListRoom(string name, int playerCount, int maxPlayers, bool open, Hashtable lobbyProperties = null)
+	{
+		var options = new RoomOptions { MaxPlayers = (byte)maxPlayers, IsOpen = open, CustomRoomProperties = lobbyProperties };
+		if (lobbyProperties != null)
+		{
+			var keys = new List<string>();
+			foreach (object key in lobbyProperties.Keys) keys.Add((string)key);
+			options.CustomRoomPropertiesForLobby = keys.ToArray();
+		}
+		var room = new Room(name, options);
+		for (int i = 0; i < playerCount; i++) { int id = room.NextActorId(); room.Add(new PhotonPlayer(id, "Player" + id, false)); }
+		PhotonNetwork.ListRoom(room);
+	}
+
+	/// <summary>A passive peer joins the local client's room (OnPhotonPlayerConnected); null when not in a room or it is closed or full.</summary>
+	public static PhotonPlayer AddPeer(string name) { return PhotonNetwork.AddPeer(name); }
+
+	/// <summary>The peer leaves: its network objects are destroyed, then OnPhotonPlayerDisconnected.</summary>
+	public static bool RemovePeer(string name) { return PhotonNetwork.RemovePeer(name); }
+
+	/// <summary>PhotonNetwork.Instantiate done by a peer of the current room: the object's views are owned by the peer (isMine false).</summary>
+	public static GameObject InstantiateForPeer(string peerName, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
+	{
+		PhotonPlayer peer = PhotonNetwork.inRoom ? System.Array.Find(PhotonNetwork.otherPlayers, p => p.name == peerName) : null;
+		if (peer == null) { Debug.LogError("InstantiateForPeer: no peer named " + peerName + " in the room."); return null; }
+		return PhotonNetwork.DoInstantiate(prefabName, position, rotation, peer.ID, data);
+	}
+
+	/// <summary>What GetPing answers from now on (ms; 50 after a reset).</summary>
+	public static void SetPing(int ms) { PhotonNetwork.ping = ms; }
+
+	/// <summary>The values the view's observed scripts wrote on the last send tick; null before the first.</summary>
+	public static object[] Sent(PhotonView view) { return view.lastSent; }
+
+	/// <summary>Delivers an update from the view's owner: its observed scripts read the values (OnPhotonSerializeView, isWriting false).</summary>
+	public static void Receive(PhotonView view, params object[] values)
+	{
+		view.Serialize(new PhotonStream(false, values), new PhotonMessageInfo(view.owner, PhotonNetwork.time, view));
+	}
+}
