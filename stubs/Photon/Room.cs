@@ -1,5 +1,5 @@
 // Stand-in for Photon PUN's room and player classes (the game's Photon server is not rebuilt here):
-// RoomInfo, Room, RoomOptions, TypedLobby, LobbyType, PhotonPlayer, the PunTeams utility's Team enum,
+// RoomInfo, Room, RoomOptions, TypedLobby, LobbyType, PhotonPlayer
 // and ExitGames' Hashtable. Rooms are kept in memory by PhotonNetwork.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -103,8 +103,3 @@ public class PhotonPlayer
 	public override string ToString() { return "#" + ID + " '" + name + "'"; }
 }
 
-/// <summary>PUN's team utility; the game gives its teams its own names.</summary>
-public static class PunTeams
-{
-	public enum Team : byte { none, cop, robber, spy }
-}
