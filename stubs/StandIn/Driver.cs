@@ -28,6 +28,7 @@ namespace StandIn
 		public static readonly List<Exception> Errors = new List<Exception>();
 		/// <summary>Called at the end of each frame, after the scripts (the Photon stand-in's send tick, for example).</summary>
 		public static event Action EndOfFrame;
+		public static event System.Action OnReset;
 
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
 
@@ -49,6 +50,7 @@ namespace StandIn
 		/// <summary>Destroys every object, kept ones too, and forgets time: a fresh start of the program.</summary>
 		public static void Reset()
 		{
+			OnReset?.Invoke();
 			foreach (GameObject go in s_Roots.ToArray()) DestroyNow(go);
 			s_Roots.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear();
 			s_PendingScene = null; CurrentScene = "";
