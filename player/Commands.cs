@@ -1,14 +1,18 @@
 // The player's typed commands: the user's input to the running game, one command a line.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static partial class Commands
 {
 	public static string Execute(string line)
 	{
 		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-		string arg = words.Length > 1 ? words[1] : "";
+		string arg = words.Length > 1 ? words[1].Trim() : "";
 		switch (words[0])
 		{
 			case "wait":
@@ -16,8 +20,104 @@ public static partial class Commands
 				return "waited " + arg + " s";
 			case "scene":
 				return Driver.CurrentScene;
+			case "click":
+				return Click(arg);
+			case "toggle":
+				return SetToggle(arg.Substring(0, Math.Max(0, arg.LastIndexOf(' '))), arg.EndsWith(" on"));
+			case "type":
+				return Type(arg);
+			case "show":
+				return Show(arg);
 			default:
 				return "unknown command: " + words[0];
 		}
+	}
+
+	/// <summary>The object at a path such as "Canvas(First)/Button(Create)", inactive ones too.</summary>
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Trim('/').Split('/');
+		foreach (GameObject go in Driver.AllSceneObjects())
+		{
+			if (go.name != parts[parts.Length - 1]) continue;
+			Transform t = go.transform;
+			int i = parts.Length - 2;
+			for (; i >= 0 && t.parent != null && t.parent.name == parts[i]; i--) t = t.parent;
+			if (i < 0) return go;
+		}
+		return null;
+	}
+
+	/// <summary>A click as the user makes it: only on an active, interactable control.</summary>
+	public static string Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null || !go.activeInHierarchy) return "not on screen: " + path;
+		IPointerClickHandler handler = go.GetComponent<IPointerClickHandler>();
+		if (handler == null) return "not clickable: " + path;
+		if (handler is Selectable s && !s.IsInteractable()) return "disabled: " + path;
+		handler.OnPointerClick(new PointerEventData(null));
+		Driver.Frame();
+		return "clicked " + path;
+	}
+
+	public static string SetToggle(string path, bool on)
+	{
+		GameObject go = Find(path);
+		Toggle toggle = go != null ? go.GetComponent<Toggle>() : null;
+		if (toggle == null || !go.activeInHierarchy) return "no toggle on screen: " + path;
+		if (toggle.isOn != on) Click(path);
+		return path + " is " + (toggle.isOn ? "on" : "off");
+	}
+
+	static string Type(string arg)
+	{
+		int space = arg.IndexOf(' ');
+		string path = space < 0 ? arg : arg.Substring(0, space);
+		string text = space < 0 ? "" : arg.Substring(space + 1);
+		GameObject go = Find(path);
+		InputField field = go != null ? go.GetComponent<InputField>() : null;
+		if (field == null || !go.activeInHierarchy) return "no input field on screen: " + path;
+		field.text = text;
+		field.onEndEdit.Invoke(field.text);
+		Driver.Frame();
+		return path + " reads \"" + field.text + "\"";
+	}
+
+	/// <summary>What the user sees of an object: shown or not, its text, toggle, fill, and what it shows inside.</summary>
+	public static string Show(string path)
+	{
+		GameObject go = path.Length == 0 ? null : Find(path);
+		var lines = new List<string>();
+		if (go == null)
+		{
+			lines.Add("scene " + Driver.CurrentScene + ":");
+			foreach (GameObject root in Driver.AllSceneObjects())
+				if (root.transform.parent == null && root.activeInHierarchy) lines.Add("  " + root.name);
+			return string.Join("\n", lines);
+		}
+		lines.Add(go.name + (go.activeInHierarchy ? " (shown)" : " (hidden)"));
+		Describe(go, "  ", lines);
+		foreach (Transform child in go.transform)
+			if (child.gameObject.activeInHierarchy)
+			{
+				lines.Add("  " + child.name);
+				Describe(child.gameObject, "    ", lines);
+			}
+		return string.Join("\n", lines);
+	}
+
+	static void Describe(GameObject go, string indent, List<string> lines)
+	{
+		Text text = go.GetComponent<Text>();
+		if (text != null) lines.Add(indent + "text: " + text.text);
+		InputField field = go.GetComponent<InputField>();
+		if (field != null) lines.Add(indent + "input: " + field.text);
+		Toggle toggle = go.GetComponent<Toggle>();
+		if (toggle != null) lines.Add(indent + "toggle: " + (toggle.isOn ? "on" : "off"));
+		Selectable selectable = go.GetComponent<Selectable>();
+		if (selectable != null && !selectable.interactable) lines.Add(indent + "disabled");
+		Image image = go.GetComponent<Image>();
+		if (image != null && image.fillAmount < 1f) lines.Add(indent + "fill: " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
 	}
 }
