@@ -91,7 +91,6 @@ namespace ObveVo
         /// Each UV table keeps face order top, bottom, left, front, right, back; the mesh builder
         /// reads rows by that index, so reordering rows swaps faces.
         /// </summary>
-        public delegate void AnimationEventHandler(AnimatorType type); // 动画事件
         /// <summary>
         /// Sets the same texture on all six part materials. Reading .material gives each renderer
         /// its own material instance, so the swap stays on this character and leaves other players

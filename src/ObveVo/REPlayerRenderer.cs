@@ -260,5 +260,206 @@ namespace ObveVo
             if (CameraObj != null)
                 CameraObj.localPosition = curAnimator.pCurve[7] != null ? curAnimator.pCurve[7].Evaluate(animCurTime) : camDefaultPos;
         }
+
+        /// <summary>
+        /// Current state of the character; Update turns it into the clip type it plays.
+        /// </summary>
+        public REPlayerState PlayerState
+        {
+            get { return curState; }
+            set { curState = value; }
+        }
+
+        /// <summary>
+        /// Maps a new state to its clip type and ends the playing clip at once, so Update starts a
+        /// clip of the new type on this frame; the cut clip raises no finished event.
+        /// </summary>
+        public void UpdateAnimationState(REPlayerState state)
+        {
+            if (state == preState) return;
+            preState = state;
+            AnimatorType type;
+            switch (state)
+            {
+                case REPlayerState.Walk: type = AnimatorType.WALK; break;
+                case REPlayerState.IdleAttack: type = AnimatorType.IDLE_ATTACK; break;
+                case REPlayerState.WalkAttack: type = AnimatorType.WALK_ATTACK; break;
+                case REPlayerState.IdleAttack_Bow: type = AnimatorType.IDLE_ATTACK_BOW; break;
+                case REPlayerState.WalkAttack_Bow: type = AnimatorType.WALK_ATTACK_BOW; break;
+                case REPlayerState.Eat: type = AnimatorType.EAT; break;
+                case REPlayerState.WalkEat: type = AnimatorType.WALK_EAT; break;
+                case REPlayerState.Dead: type = AnimatorType.DEAD; break;
+                case REPlayerState.Special_Dance: type = AnimatorType.SPECIAL_DANCE; break;
+                case REPlayerState.Special_SitDown: type = AnimatorType.SPECIAL_SITDOWN; break;
+                case REPlayerState.Special_Crouch: type = AnimatorType.SPECIAL_CROUCH; break;
+                case REPlayerState.Special_HandsUp: type = AnimatorType.SPECIAL_HANDSUP; break;
+                case REPlayerState.Special_Happy: type = AnimatorType.SPECIAL_HAPPY; break;
+                case REPlayerState.Special_Hug: type = AnimatorType.SPECIAL_HUG; break;
+                default: type = AnimatorType.IDLE; break;
+            }
+            if (type == curAnimatorType) return;
+            curAnimatorType = type;
+            animCurTime = curAnimator.time;
+        }
+
+        /// <summary>
+        /// The local player. In first person the camera is the head, so only the right arm shows,
+        /// and only while the hand is empty (the held item stands in for it otherwise).
+        /// </summary>
+        public void InitLocalPlayer(string skin, string armor, bool firstPerson, bool noWeapon)
+        {
+            Init();
+            isMirror = false;
+            InitSkinAndArmor(skin, armor, true);
+            ShowParts(!firstPerson, !firstPerson || noWeapon);
+            BuildClips();
+            inited = true;
+        }
+
+        /// <summary>
+        /// Another player's mirror: head and bow arm follow the aim received over the network, and
+        /// the end of a bow clip fires the mirror arrow. An empty skin (a custom skin still on its
+        /// way) keeps the texture it has.
+        /// </summary>
+        public void InitNetworkPlayer(string skin, string armor)
+        {
+            Init();
+            isMirror = true;
+            InitSkinAndArmor(skin, armor, false);
+            ShowParts(true, true);
+            BuildClips();
+            inited = true;
+        }
+
+        /// <summary>
+        /// The showcase character of the shop and the bag, with the resting arm kept clear of the
+        /// ad banner.
+        /// </summary>
+        public void InitStorePlayer(string skin, string armor)
+        {
+            Init_FixAdOverlap();
+            InitSkinAndArmor(skin, armor, false);
+            ShowParts(true, true);
+            BuildClips();
+            inited = true;
+        }
+
+        public void InitSkinEditorPlayer(string skin, string armor)
+        {
+            Init();
+            InitSkinAndArmor(skin, armor, false);
+            ShowParts(true, true);
+            BuildClips();
+            inited = true;
+        }
+
+        /// <summary>
+        /// System skins and armors are textures named after them. A custom skin is the player's own
+        /// equipped one (ownSkin) or the saved custom skin of that name; one not found keeps the
+        /// texture on.
+        /// </summary>
+        private void InitSkinAndArmor(string skin, string armor, bool ownSkin)
+        {
+            m_SkinName = skin;
+            m_ArmorName = armor;
+            Texture2D tex = null;
+            if (skin.Contains("Custom"))
+            {
+                if (ownSkin)
+                {
+                    tex = SkinManager.mInstance.myCharacterSkinEntity.tex;
+                }
+                else
+                {
+                    for (int i = 0; i < SkinManager.mInstance.myCustomSkinEntityList.Count; i++)
+                    {
+                        if (SkinManager.mInstance.myCustomSkinEntityList[i].name == skin)
+                            tex = SkinManager.mInstance.myCustomSkinEntityList[i].tex;
+                    }
+                }
+            }
+            else if (skin != string.Empty)
+            {
+                tex = Resources.Load("Textures/Skin/" + skin, typeof(Texture2D)) as Texture2D;
+            }
+            if (tex != null)
+            {
+                m_Texture = tex;
+                ChangeSkinByTexture(tex);
+            }
+
+            if (armor != string.Empty)
+            {
+                m_ArmorTexture = Resources.Load("Textures/Armor/" + armor, typeof(Texture2D)) as Texture2D;
+                Transform[] armorParts = { ArmorHeadObj, ArmorBodyObj, ArmorLArmObj, ArmorRArmObj, ArmorLLegObj, ArmorRLegObj, ArmorLBootObj, ArmorRBootObj };
+                for (int i = 0; i < armorParts.Length; i++)
+                    armorParts[i].GetComponent<MeshRenderer>().material.mainTexture = m_ArmorTexture;
+            }
+        }
+
+        /// <summary>
+        /// Only the renderers are switched, so a hidden arm still carries the item and armor under it.
+        /// </summary>
+        private void ShowParts(bool wholeBody, bool rightArm)
+        {
+            bool armor = m_ArmorName != string.Empty;
+            ShowPart(HeadObj, wholeBody);
+            ShowPart(BodyObj, wholeBody);
+            ShowPart(LArmObj, wholeBody);
+            ShowPart(LLegObj, wholeBody);
+            ShowPart(RLegObj, wholeBody);
+            ShowPart(RArmObj, rightArm);
+            ShowPart(ArmorHeadObj, armor && wholeBody);
+            ShowPart(ArmorBodyObj, armor && wholeBody);
+            ShowPart(ArmorLArmObj, armor && wholeBody);
+            ShowPart(ArmorLLegObj, armor && wholeBody);
+            ShowPart(ArmorRLegObj, armor && wholeBody);
+            ShowPart(ArmorLBootObj, armor && wholeBody);
+            ShowPart(ArmorRBootObj, armor && wholeBody);
+            ShowPart(ArmorRArmObj, armor && rightArm);
+        }
+
+        private void ShowPart(Transform part, bool show)
+        {
+            part.GetComponent<MeshRenderer>().enabled = show;
+        }
+
+        /// <summary>
+        /// The clips are art that is not here: each stands in with its type and length only, so the
+        /// parts keep their rest pose and the finished events come at each clip's end. Attack clips
+        /// last one hit check (0.4 s).
+        /// </summary>
+        private void BuildClips()
+        {
+            idleAnimator = NewClip(AnimatorType.IDLE, 2f);
+            idleAttackAnimator = new REAnimator[] { NewClip(AnimatorType.IDLE_ATTACK, 0.4f) };
+            idleAttack_BowAnimator = new REAnimator[] { NewClip(AnimatorType.IDLE_ATTACK_BOW, 1f) };
+            walkAnimator = new REAnimator[] { NewClip(AnimatorType.WALK, 0.8f) };
+            walkAttackAnimator = new REAnimator[] { NewClip(AnimatorType.WALK_ATTACK, 0.4f) };
+            walkAttack_BowAnimator = new REAnimator[] { NewClip(AnimatorType.WALK_ATTACK_BOW, 1f) };
+            eatAnimator = new REAnimator[] { NewClip(AnimatorType.EAT, 1.5f) };
+            walkEatAnimator = new REAnimator[] { NewClip(AnimatorType.WALK_EAT, 1.5f) };
+            deadAnimator = new REAnimator[] { NewClip(AnimatorType.DEAD, 1f) };
+            special_DanceAnimator = NewClip(AnimatorType.SPECIAL_DANCE, 2f);
+            special_SitDownAnimator = NewClip(AnimatorType.SPECIAL_SITDOWN, 2f);
+            special_CrouchAnimator = NewClip(AnimatorType.SPECIAL_CROUCH, 2f);
+            special_HandsUpAnimator = NewClip(AnimatorType.SPECIAL_HANDSUP, 2f);
+            special_HappyAnimator = NewClip(AnimatorType.SPECIAL_HAPPY, 2f);
+            special_HugAnimator = NewClip(AnimatorType.SPECIAL_HUG, 2f);
+            curAnimatorType = AnimatorType.IDLE;
+            curAnimator = idleAnimator;
+            animCurTime = 0;
+            preState = REPlayerState.Idle;
+        }
+
+        private REAnimator NewClip(AnimatorType type, float time)
+        {
+            REAnimator clip = new REAnimator();
+            clip.type = type;
+            clip.time = time;
+            clip.ignoredCurve[0] = isMirror && type != AnimatorType.DEAD;
+            clip.ignoredCurve[5] = isMirror && (type == AnimatorType.IDLE_ATTACK_BOW || type == AnimatorType.WALK_ATTACK_BOW);
+            return clip;
+        }
     }
 }
