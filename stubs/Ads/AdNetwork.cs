@@ -1,0 +1,29 @@
+// Stand-in for the ad network's SDK (not rebuilt: there is no ad server here). No ad is ever
+// available; only a test's own call (MakeRewardedVideoAvailable) makes one rewarded video available,
+// and showing it then plays to the end and reports completion.
+using System;
+
+public static class AdNetwork
+{
+	static int s_RewardedVideos;
+
+	public static bool bannerShown { get; private set; }
+
+	/// <summary>Test-only hook: one rewarded video becomes available. The player never calls it.</summary>
+	public static void MakeRewardedVideoAvailable() { s_RewardedVideos++; }
+
+	public static void FetchRewardedVideo() { }
+	public static bool IsRewardedVideoAvailable() { return s_RewardedVideos > 0; }
+	public static void ShowRewardedVideo(Action<bool> finished)
+	{
+		bool available = s_RewardedVideos > 0;
+		if (available) s_RewardedVideos--;
+		finished(available);
+	}
+
+	public static bool IsInterstitialAvailable() { return false; }
+	public static void ShowInterstitial() { }
+
+	public static void ShowBanner() { bannerShown = true; }
+	public static void HideBanner() { bannerShown = false; }
+}
