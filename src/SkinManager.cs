@@ -46,7 +46,7 @@ public class SkinManager : MonoBehaviour
 	{
 		SkinEntity skin = new SkinEntity();
 		skin.name = skinName;
-		skin.tex = Resources.Load("Textures/Skins/" + skinName, typeof(Texture2D)) as Texture2D;
+		skin.tex = Resources.Load("Textures/Skin/" + skinName, typeof(Texture2D)) as Texture2D;
 		return skin;
 	}
 
