@@ -6,6 +6,7 @@ public class ProtoTests
 	[Fact]
 	public void PlayerAttributesRoundTripWithTheirEncryptedCopies()
 	{
+		TestGame.Fresh();
 		var sent = new NetworkPlayerAttributes(300, "Skin_3", "Long Sword", "Plate Mail") { name = "Rex", team = PunTeams.Team.spy, id = 7, damage = 22, defense = 5, speed = 50, distance = 3.5f };
 		sent.hunger = 60;
 		Assert.Equal(44, sent.hp);
@@ -21,6 +22,7 @@ public class ProtoTests
 	[Fact]
 	public void GameMessagesRoundTrip()
 	{
+		TestGame.Fresh();
 		var damage = ProtoSerialize.Deserialize<JBDamageEventArgs>(ProtoSerialize.Serialize<JBDamageEventArgs>(
 			new JBDamageEventArgs { name = "Rex", id = 2, team = PunTeams.Team.cop, damage = 17, weapon = "Axe" }));
 		Assert.Equal(("Rex", 2, PunTeams.Team.cop, 17, "Axe"), (damage.name, damage.id, damage.team, damage.damage, damage.weapon));
