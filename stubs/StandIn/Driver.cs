@@ -87,6 +87,7 @@ namespace StandIn
 			List<MonoBehaviour> live = LiveBehaviours();
 			foreach (MonoBehaviour mb in live) if (!mb.started && Live(mb)) { mb.started = true; Send(mb, "Start"); }
 			foreach (MonoBehaviour mb in live) if (mb.started && Live(mb)) Send(mb, "FixedUpdate");
+			Simulation.Step();
 			foreach (MonoBehaviour mb in live) if (mb.started && Live(mb)) Send(mb, "Update");
 			RunInvokes();
 			RunCoroutines();
