@@ -141,12 +141,11 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		/// <summary>The screen size the camera maps from (stand-in's own default until Screen gives one).</summary>
-		internal static int s_PixelWidth = 1280, s_PixelHeight = 720;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 
-		public int pixelWidth { get { return s_PixelWidth; } }
-		public int pixelHeight { get { return s_PixelHeight; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
 
 		/// <summary>The first enabled camera of an active object tagged "MainCamera".</summary>
 		public static Camera main
