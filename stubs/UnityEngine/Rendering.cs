@@ -140,7 +140,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		/// <summary>The screen size the camera maps from (stand-in's own default until Screen gives one).</summary>
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 
