@@ -43,7 +43,7 @@ public class DropPropPrefab : Photon.MonoBehaviour {
         if (stream.isWriting)
         {
             // Send data
-            stream.SendNext(ProtoSerialize.Serialize(this.itemInfo));
+            stream.SendNext(ProtoSerialize.Serialize<DropPropItemInfo>(this.itemInfo));
         }
         else
         {

@@ -90,12 +90,12 @@ public class JBNetworkKit : MonoBehaviour
 	public void CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers)
 	{
 		RoomOptions roomOptions = new RoomOptions();
-		roomOptions.isVisible = isVisible;
-		roomOptions.isOpen = isOpen;
-		roomOptions.maxPlayers = (byte)maxPlayers;
-		roomOptions.customRoomProperties = new Hashtable();
-		roomOptions.customRoomProperties["creator"] = PhotonNetwork.player.name;
-		roomOptions.customRoomPropertiesForLobby = new string[] { "creator" };
+		roomOptions.IsVisible = isVisible;
+		roomOptions.IsOpen = isOpen;
+		roomOptions.MaxPlayers = (byte)maxPlayers;
+		roomOptions.CustomRoomProperties = new Hashtable();
+		roomOptions.CustomRoomProperties["creator"] = PhotonNetwork.player.name;
+		roomOptions.CustomRoomPropertiesForLobby = new string[] { "creator" };
 		PhotonNetwork.CreateRoom(roomName, roomOptions, TypedLobby.Default);
 	}
 

@@ -163,7 +163,7 @@ public class UIPropsBarDirector : MonoBehaviour
     /// A weapon equipped with a use card goes into the selected slot, or the first empty one, or the
     /// first slot, and is held.
     /// </summary>
-    public void UpdatePropBarByEquipWeapon(HandbookData data)
+    public void UpdatePropBarByEquipWeapon(ItemData data)
     {
         int index = curSelectIndex;
         if (index == -1)

@@ -13,6 +13,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 		Shader() { }
+		public static Shader Find(string name) { return new Shader { name = name }; }
 
 		public static int PropertyToID(string name)
 		{
@@ -28,6 +29,8 @@ namespace UnityEngine
 		Texture m_MainTexture;
 
 		internal Material() { m_Colors[Shader.PropertyToID("_Color")] = Color.white; }
+		public Material(Shader shader) : this() { this.shader = shader; }
+		public Shader shader;
 		public Material(Material source)
 		{
 			name = source.name;
@@ -48,6 +51,7 @@ namespace UnityEngine
 	{
 		Material m_Shared;
 		[NonSerialized] bool m_Owned;
+		public bool enabled = true;
 
 		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Owned = false; } }
 		/// <summary>As in Unity, reading it gives this renderer its own copy of the shared material.</summary>
