@@ -1,12 +1,15 @@
 // The host's part (what the Unity player does for the scripts): registers the scenes and prefabs,
 // loads the first scene and runs the frame loop, reading the user's typed commands from standard input.
 using System;
+using System.Globalization;
 using StandIn;
 
 public static class Program
 {
 	public static void Main(string[] args)
 	{
+		// The scripts parse their tables' numbers with the current culture, as the phone's player does.
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Scenes.RegisterAll();
 		Driver.LoadScene(Scenes.First);
 		Driver.Frame();

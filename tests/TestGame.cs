@@ -23,33 +23,8 @@ public static class TestGame
 	/// <summary>Loads a scene holding the JBXmlReader with its tables assigned, so its Awake reads them.</summary>
 	public static JBXmlReader LoadTables()
 	{
-		Driver.RegisterScene(TablesScene, BuildTables);
+		Driver.RegisterScene(TablesScene, () => SceneKit.XmlReader());
 		Driver.LoadScene(TablesScene);
 		return JBXmlReader.mInstance;
-	}
-
-	static void BuildTables()
-	{
-		JBXmlReader reader = new GameObject("JBXmlReader").AddComponent<JBXmlReader>();
-		reader.xmlDataCharacterAttributes = Table("CharacterAttributes");
-		reader.xmlDataWeapon = Table("Weapon");
-		reader.xmlDataBagItem = Table("BagItem");
-		reader.xmlDataWarehouseItem = Table("WarehouseItem");
-		reader.xmlDataHandbook = Table("Handbook");
-		reader.xmlDataChestItem = Table("ChestItem");
-		reader.xmlDataArmor = Table("Armor");
-		reader.xmlDataSpyTask = Table("SpyTask");
-		reader.xmlDataRobberTask = Table("RobberTask");
-		reader.xmlDataTips = Table("Tips");
-		reader.xmlDataShopGear = Table("ShopGear");
-		reader.xmlDataShopSkin = Table("ShopSkin");
-		reader.xmlDataMysteryShopItem = Table("MysteryShopItem");
-	}
-
-	static TextAsset Table(string name)
-	{
-		var asset = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", name + ".xml")));
-		asset.name = name;
-		return asset;
 	}
 }
