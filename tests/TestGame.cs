@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using StandIn;
 using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// A fresh start of the game for each test, and the tables loaded as a scene loads them.
