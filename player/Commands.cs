@@ -28,6 +28,14 @@ public static partial class Commands
 				return Type(arg);
 			case "show":
 				return Show(arg);
+			case "room":
+				return ListRoom(arg);
+			case "peer":
+				return AddPeer(arg);
+			case "rooms":
+				return ShowRooms();
+			case "choose":
+				return ChooseRoom(arg);
 			default:
 				return "unknown command: " + words[0];
 		}

@@ -14,6 +14,8 @@ public class JBNetworkKit : MonoBehaviour
 
 	private JBServerRegion mCurRegion = (JBServerRegion)255;
 	private JBServerRegion mTargetRegion = (JBServerRegion)255;
+	// Set while a switch waits for the old connection to close.
+	private bool mReconnect;
 
 	private System.Collections.Generic.List<GameObject> mNetworkAIList = new System.Collections.Generic.List<GameObject>();
 
@@ -44,6 +46,7 @@ public class JBNetworkKit : MonoBehaviour
 		mTargetRegion = region;
 		if (PhotonNetwork.connectionState != ConnectionState.Disconnected)
 		{
+			mReconnect = true;
 			PhotonNetwork.Disconnect();
 			return;
 		}
@@ -68,8 +71,9 @@ public class JBNetworkKit : MonoBehaviour
 
 	void OnDisconnectedFromPhoton()
 	{
-		if (mTargetRegion != mCurRegion)
+		if (mReconnect)
 		{
+			mReconnect = false;
 			Connect();
 		}
 	}
@@ -111,7 +115,7 @@ public class JBNetworkKit : MonoBehaviour
 
 	public void DisconnectPhotonNetwork()
 	{
-		mTargetRegion = mCurRegion;
+		mReconnect = false;
 		PhotonNetwork.Disconnect();
 	}
 

@@ -142,9 +142,9 @@ public class UINewLobbyDirector : MonoBehaviour
 	{
 		JBServerRegion region = UserdataController.GetDefaultServer();
 		if (JBNetworkKit.mInstance.NeedSwitchServer(region)) { }
-		// A stored DEFAULT region is shown and connected as US; only the local copy changes, the
-		// saved setting is left as DEFAULT.
-		if (region == JBServerRegion.DEFAULT)
+		// A stored DEFAULT region, or none stored yet ((JBServerRegion)255), is shown and connected
+		// as US; only the local copy changes, the saved setting is left as it was.
+		if (region == JBServerRegion.DEFAULT || region == (JBServerRegion)255)
 		{
 			mGoServerRegion.text = JBServerRegion.US.ToString().ToUpper();
 			region = JBServerRegion.US;
