@@ -17,6 +17,7 @@ public static class Program
 		while ((line = Console.ReadLine()) != null)
 		{
 			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+			Scenes.WaitForHomeStart();
 			Console.WriteLine("> " + line);
 			Console.WriteLine(Commands.Execute(line));
 		}

@@ -7,5 +7,7 @@ public static partial class Scenes
 
 	public static void RegisterAll()
 	{
+		RegisterHome();
+		RegisterLoading();
 	}
 }

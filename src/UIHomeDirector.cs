@@ -668,6 +668,7 @@ public class UIHomeDirector : MonoBehaviour
         }
 
         gdrpOKBtn.interactable = false;
+        faceCameraToggle.isOn = UserdataController.GetFaceCamera();
         RateAppTip();    
     }
 
