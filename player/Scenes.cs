@@ -7,6 +7,8 @@ public static partial class Scenes
 
 	public static void RegisterAll()
 	{
+		RegisterHome();
+		RegisterLoading();
 		RegisterLobby();
 	}
 }
