@@ -185,6 +185,22 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void H14_MultiplayerAtHomeLeadsThroughTheLoadingScreenToTheLobby()
+	{
+		TestGame.Fresh();
+		UserdataController.SetFirstPlay(false);
+		Scenes.RegisterAll();
+		Driver.LoadScene(Scenes.First);
+		Scenes.WaitForHomeStart();
+		Do("click Canvas(MainMenu)/Button(Multiplayer)");
+		Assert.Equal("UILoadingScene", Driver.CurrentScene);
+		Assert.Null(GameObject.Find("SkinManager"));
+		Driver.Run(2.1f);
+		Assert.Equal("UINewLobby", Driver.CurrentScene);
+		Assert.Empty(Driver.Errors);
+	}
+
+	[Fact]
 	public void ConnectionJoinsOrCreatesRoomTest()
 	{
 		TestGame.Fresh();
