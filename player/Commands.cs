@@ -36,6 +36,10 @@ public static partial class Commands
 				return ShowRooms();
 			case "choose":
 				return ChooseRoom(arg);
+			case "cells":
+				return Cells(arg);
+			case "pick":
+				return Pick(arg);
 			default:
 				return "unknown command: " + words[0];
 		}
@@ -57,9 +61,10 @@ public static partial class Commands
 	}
 
 	/// <summary>A click as the user makes it: only on an active, interactable control.</summary>
-	public static string Click(string path)
+	public static string Click(string path) { return Click(Find(path), path); }
+
+	static string Click(GameObject go, string path)
 	{
-		GameObject go = Find(path);
 		if (go == null || !go.activeInHierarchy) return "not on screen: " + path;
 		IPointerClickHandler handler = go.GetComponent<IPointerClickHandler>();
 		if (handler == null) return "not clickable: " + path;

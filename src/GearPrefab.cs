@@ -57,8 +57,7 @@ public class GearPrefab : MonoBehaviour
             this.shopGear_discountT.text = (float.Parse(data.discount) * 100).ToString() + "%";
         }
         this.bellLogo.gameObject.SetActive(false);
-        // GetShopItemEnableStaus always returns true, so every non-disposable item is disabled
-        // here.
+        // A non-disposable item bought before is disabled here, so it can be bought again.
         if (data.disposable == "0" && UserdataController.GetShopItemEnableStaus(data.warehouseTag))          //this shop item need to work again
         {
             UserdataController.DisableShopItem(data.warehouseTag);

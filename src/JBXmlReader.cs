@@ -419,21 +419,12 @@ public class JBXmlReader : MonoBehaviour
 
         XMLNodeList nodeList = xmlNode.GetNodeList("ROOT>0>table");
 
-        // Only skins whose name appears as a substring of the user's saved skin string are listed.
-        string defaultSkinName = UserdataController.GetUserAllSkin();
         for (int i = 0; i < nodeList.Count; i++)
         {
             string skinId = xmlNode.GetValue("ROOT>0>table>" + i + ">@id");
             string skinName = xmlNode.GetValue("ROOT>0>table>" + i + ">@name");
             string skinPrice = xmlNode.GetValue("ROOT>0>table>" + i + ">@price");
             string skinIntro = xmlNode.GetValue("ROOT>0>table>" + i + ">@intro");
-
-            // This is a substring test, so a skin name contained inside another saved name also
-            // matches.
-            if (!defaultSkinName.Contains(skinName))
-            {
-                continue;
-            }
 
             ShopSkinData skinData = new ShopSkinData();
             skinData.id = int.Parse(skinId);

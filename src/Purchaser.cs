@@ -425,7 +425,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
                     break;
                 //服装大师符文*
                 case "com.cnrjb2.skinmasterrune":
-                    UserdataController.EnableShopItem(UIShopDirector.mInstance.curGearData.warehouseTag);
+                    UserdataController.EnableShopItem("Rune-SkinMaster");
                     UserdataController.SetSkinMasterEnableStaus(true);
                     if (UISkinManagerInStore.mInstance.skinMasterQuickPurchaseNode.activeSelf)
                     {

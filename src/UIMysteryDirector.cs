@@ -209,7 +209,7 @@ public class UIMysteryDirector : MonoBehaviour {
                         if(armorList[armor_random].name == "Armor2") continue;
                         else break;
                     }
-                    UserdataController.SetHandbookNum(armorList[armor_random].name, 1);
+                    UserdataController.AddHandbookNum(armorList[armor_random].tag, 1);
                     buy_armorchip = true;
                     break;
                 case MysteryShopItemTags.WeaponHandbook:
@@ -219,7 +219,7 @@ public class UIMysteryDirector : MonoBehaviour {
                         if(weaponList[weapon_random].name == "Sword2") continue;
                         else break;
                     }
-                    UserdataController.SetHandbookNum(weaponList[weapon_random].name, 1);
+                    UserdataController.AddHandbookNum(weaponList[weapon_random].tag, 1);
                     buy_weaponchip = true;
                     break;
                 default:

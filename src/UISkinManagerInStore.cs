@@ -392,6 +392,6 @@ public class UISkinManagerInStore : MonoBehaviour
     public void BuySkinMasterBtnPressed()
     {
         UIHomeDirector.mInstance.TipsShowLoading();
-        Purchaser.mInstance.BuyItem("skinmasterrune");
+        Purchaser.mInstance.BuyItem("com.cnrjb2.skinmasterrune");
     }
 }

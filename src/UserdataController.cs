@@ -414,8 +414,7 @@ public class UserdataController : MonoBehaviour {
     }
     public static bool GetShopItemEnableStaus(string key)
     {
-        // Always returns true; the flag written by Enable and DisableShopItem is not read.
-        return true;
+        return ((ObscuredInt)ObscuredPrefs.GetInt(key + "_ShopItemEnabled", 0)).Equals(1);
     }
 
 
@@ -762,8 +761,7 @@ public class UserdataController : MonoBehaviour {
     }
     public static bool GetSkinMasterEnableStaus()
     {
-        // Always returns true regardless of the stored flag.
-        return true;
+        return ((ObscuredInt)(ObscuredPrefs.GetInt("SkinMasterEnableStaus", 0))).Equals(1);
     }
     #endregion
     //---------------------------------------for everplay support--------------------------------------------

@@ -73,13 +73,12 @@ public class TablesTests
 	}
 
 	[Fact]
-	public void ShopSkinsListOnlyTheSkinsThePlayerHas()
+	public void ShopSkinsListEverySystemSkinOwnedOrNot()
 	{
 		TestGame.Fresh();
-		UserdataController.SetUserALLSkin("Skin_5");
 		JBXmlReader tables = TestGame.LoadTables();
-		Assert.Equal(new[] { "Skin_1", "Skin_2", "Skin_5" }, GameDataKit.GetShopSkinList().Select(s => s.name));
-		Assert.Equal(4, GameDataKit.GetShopSkinList()[2].id);
+		Assert.Equal(GameDataKit.allSystemSkinNameList, GameDataKit.GetShopSkinList().Select(s => s.name));
+		Assert.Equal((4, "30", "Special Forces"), (tables.shopSkinDataList[4].id, tables.shopSkinDataList[4].price, tables.shopSkinDataList[4].intro));
 	}
 
 	[Fact]

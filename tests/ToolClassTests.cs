@@ -51,6 +51,8 @@ public class ToolClassTests
 		TestGame.Fresh();
 		Assert.Equal("<color=#4876FF>Cop</color>", ToolClass.ColorString("Cop", GameDataKit.copColor));
 		Assert.Equal(new Color(1f, 0f, 0.2f), ToolClass.ColorWithRgb(255, 0, 51));
+		Assert.Equal("Great Sword", ToolClass.SantaItemName("Great Sword"));
+		UserdataController.EnableShopItem("Christmas Pack");
 		Assert.Equal("Great Sword_1", ToolClass.SantaItemName("Great Sword"));
 		Assert.Equal("Axe", ToolClass.SantaItemName("Axe"));
 	}
