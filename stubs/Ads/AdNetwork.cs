@@ -7,6 +7,8 @@ public static class AdNetwork
 {
 	static int s_RewardedVideos;
 
+	static AdNetwork() { StandIn.Driver.OnReset += () => s_RewardedVideos = 0; }
+
 	public static bool bannerShown { get; private set; }
 
 	/// <summary>Test-only hook: one rewarded video becomes available. The player never calls it.</summary>
