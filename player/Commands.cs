@@ -36,6 +36,8 @@ public static partial class Commands
 				return ShowRooms();
 			case "choose":
 				return ChooseRoom(arg);
+			case "drag":
+				return Drag(arg);
 			default:
 				return "unknown command: " + words[0];
 		}

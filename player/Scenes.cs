@@ -10,5 +10,6 @@ public static partial class Scenes
 		RegisterHome();
 		RegisterLoading();
 		RegisterLobby();
+		RegisterSkinEditor();
 	}
 }

@@ -25,6 +25,7 @@ public class CharacterManagerSkinEditor : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        this.RefreshCharacter(GameDataKit.GetCurEquipSkin(), GameDataKit.GetCurArmorName(), GameDataKit.GetCurWeaponName());
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using ObveVo;
 
 /// <summary>
 /// The kept object named "SkinManager": the player's own skin and the custom skins, which are saved so
@@ -18,6 +19,9 @@ public class SkinManager : MonoBehaviour
 
 	// The custom skin open in the editor; null while a new one is being made.
 	public SkinEntity editingSkinEntity;
+
+	// The texture open in the editor: the edited custom skin's own, or a copy of the current skin's for a new one.
+	public Texture2D editingTex;
 
 	void Awake()
 	{
@@ -73,13 +77,30 @@ public class SkinManager : MonoBehaviour
 	public void LoadEditorForNewSkin()
 	{
 		editingSkinEntity = null;
+		editingTex = CopySkin(myCharacterSkinEntity.tex);
 		ToolClass.LoadLevel(skinEditorSceneName);
 	}
 
 	public void LoadEditorForExistSkin(string skinName)
 	{
 		editingSkinEntity = FindCustomSkin(skinName);
+		editingTex = editingSkinEntity.tex;
 		ToolClass.LoadLevel(skinEditorSceneName);
+	}
+
+	/// <summary>
+	/// A skin without pixels (its art missing) gives a blank skin of the renderer's layout.
+	/// </summary>
+	private static Texture2D CopySkin(Texture2D tex)
+	{
+		bool blank = tex.width == 0;
+		Texture2D copy = new Texture2D(blank ? (int)REPlayerRenderer.TexWidth : tex.width, blank ? (int)REPlayerRenderer.TexHeight : tex.height);
+		if (!blank)
+		{
+			copy.SetPixels(tex.GetPixels());
+		}
+		copy.Apply();
+		return copy;
 	}
 
 	/// <summary>

@@ -344,10 +344,16 @@ namespace ObveVo
             inited = true;
         }
 
+        /// <summary>
+        /// The skin editor's character wears the texture being edited (SkinManager's), which a new
+        /// skin has before it has a name.
+        /// </summary>
         public void InitSkinEditorPlayer(string skin, string armor)
         {
             Init();
             InitSkinAndArmor(skin, armor, false);
+            m_Texture = SkinManager.mInstance.editingTex;
+            ChangeSkinByTexture(m_Texture);
             ShowParts(true, true);
             BuildClips();
             inited = true;
