@@ -40,6 +40,8 @@ public static partial class Commands
 				return Cells(arg);
 			case "pick":
 				return Pick(arg);
+			case "drag":
+				return Drag(arg);
 			default:
 				return "unknown command: " + words[0];
 		}
