@@ -28,6 +28,14 @@ public static partial class Commands
 				return Type(arg);
 			case "show":
 				return Show(arg);
+			case "peer":
+				return AddPeer(arg);
+			case "leave":
+				return RemovePeer(arg);
+			case "press":
+				return Press(arg, true);
+			case "release":
+				return Press(arg, false);
 			default:
 				return "unknown command: " + words[0];
 		}

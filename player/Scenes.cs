@@ -7,5 +7,6 @@ public static partial class Scenes
 
 	public static void RegisterAll()
 	{
+		RegisterMatch();
 	}
 }

@@ -526,6 +526,7 @@ public class JBRoomLogic : MonoBehaviour
         bool isRobberWin = ((result.Split('^')[0] == "true") ? true : false);
         string descriptionText  = result.Split('^')[1];
 
+        PopGameOverNode(isRobberWin);
         UIGameManager.mInstance.gameOverNode.SetActive(true);
         UIGameManager.mInstance.gameoverReasonText.text = descriptionText;
         UIAudioManager.mInstance.PlayOneShot(UIAudioManager.mInstance.gameOver);
