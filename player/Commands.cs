@@ -42,6 +42,12 @@ public static partial class Commands
 				return Pick(arg);
 			case "drag":
 				return Drag(arg);
+			case "leave":
+				return RemovePeer(arg);
+			case "press":
+				return Press(arg, true);
+			case "release":
+				return Press(arg, false);
 			default:
 				return "unknown command: " + words[0];
 		}

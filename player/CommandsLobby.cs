@@ -23,15 +23,6 @@ public static partial class Commands
 		return "listed room " + w[0] + " " + w[1] + "/" + w[2] + (open ? "" : " closed") + " by " + creator;
 	}
 
-	/// <summary>peer NAME: another player joins the room the user is in.</summary>
-	static string AddPeer(string name)
-	{
-		PhotonPlayer peer = PhotonStandIn.AddPeer(name);
-		if (peer == null) return "no room for " + name + " to join";
-		Driver.Frame();
-		return name + " joined " + PhotonNetwork.room.name + " (" + PhotonNetwork.room.playerCount + "/" + PhotonNetwork.room.maxPlayers + ")";
-	}
-
 	/// <summary>The rows of the lobby's room list as shown: name, creator, players, closed, chosen.</summary>
 	static string ShowRooms()
 	{

@@ -11,5 +11,6 @@ public static partial class Scenes
 		RegisterLoading();
 		RegisterLobby();
 		RegisterSkinEditor();
+		RegisterMatch();
 	}
 }
