@@ -356,7 +356,7 @@ public static class PhotonNetwork
 	static void Send(string callback, object arg)
 	{
 		var targets = new List<MonoBehaviour>();
-		foreach (GameObject go in Driver.AllSceneObjects())
+		foreach (GameObject go in Driver.ActiveSceneObjects())
 			if (go.activeInHierarchy)
 				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) targets.Add(mb);
 		foreach (MonoBehaviour mb in targets)

@@ -105,20 +105,23 @@ namespace StandIn
 		static List<MonoBehaviour> LiveBehaviours()
 		{
 			var l = new List<MonoBehaviour>();
-			foreach (GameObject go in AllSceneObjects())
-				if (go.activeInHierarchy)
+			foreach (GameObject go in ActiveSceneObjects())
 					foreach (Component c in go.components) if (c is MonoBehaviour mb && mb.awoken && mb.enabled) l.Add(mb);
 			return l;
 		}
 
-		public static IEnumerable<GameObject> AllSceneObjects()
+		public static IEnumerable<GameObject> AllSceneObjects() { return SceneObjects(false); }
+		/// <summary>The scene's active objects: inactive subtrees are not walked.</summary>
+		public static IEnumerable<GameObject> ActiveSceneObjects() { return SceneObjects(true); }
+
+		static IEnumerable<GameObject> SceneObjects(bool activeOnly)
 		{
 			var stack = new Stack<Transform>();
 			for (int i = s_Roots.Count - 1; i >= 0; i--) stack.Push(s_Roots[i].transform);
 			while (stack.Count > 0)
 			{
 				Transform t = stack.Pop();
-				if (t.destroyed) continue;
+				if (t.destroyed || activeOnly && !t.gameObject.activeSelf) continue;
 				yield return t.gameObject;
 				for (int i = t.children.Count - 1; i >= 0; i--) stack.Push(t.children[i]);
 			}

@@ -16,7 +16,7 @@ namespace StandIn
 		public static void Step()
 		{
 			float dt = Time.deltaTime;
-			foreach (GameObject go in Driver.AllSceneObjects())
+			foreach (GameObject go in Driver.ActiveSceneObjects())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components)
 						if (c.destroyed) continue;

@@ -106,7 +106,7 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			string[] parts = name.Trim('/').Split('/');
-			foreach (GameObject go in Driver.AllSceneObjects())
+			foreach (GameObject go in Driver.ActiveSceneObjects())
 			{
 				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
 				Transform t = go.transform;
@@ -125,7 +125,7 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var l = new List<GameObject>();
-			foreach (GameObject go in Driver.AllSceneObjects()) if (go.activeInHierarchy && go.tag == tag) l.Add(go);
+			foreach (GameObject go in Driver.ActiveSceneObjects()) if (go.activeInHierarchy && go.tag == tag) l.Add(go);
 			return l.ToArray();
 		}
 	}

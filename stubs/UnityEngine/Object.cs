@@ -43,7 +43,7 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type t)
 		{
-			foreach (GameObject go in Driver.AllSceneObjects())
+			foreach (GameObject go in Driver.ActiveSceneObjects())
 				if (go.activeInHierarchy) { Component c = go.GetComponent(t); if (c) return c; }
 			return null;
 		}

@@ -224,7 +224,7 @@ namespace UnityEngine
 		internal static List<Collider> All()
 		{
 			var l = new List<Collider>();
-			foreach (GameObject go in Driver.AllSceneObjects())
+			foreach (GameObject go in Driver.ActiveSceneObjects())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components) if (c is Collider col && col.Live) l.Add(col);
 			return l;

@@ -155,7 +155,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (GameObject go in Driver.AllSceneObjects())
+				foreach (GameObject go in Driver.ActiveSceneObjects())
 					if (go.activeInHierarchy && go.tag == "MainCamera")
 						foreach (Camera c in go.GetComponents<Camera>()) if (c.enabled) return c;
 				return null;
