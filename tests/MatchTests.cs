@@ -6,18 +6,16 @@ using Xunit;
 /// <summary>The match (jobs G1–G3, G15–G18), entered the way creating a room enters it.</summary>
 public class MatchTests
 {
-	/// <summary>Creates room ROOM1 through JBNetworkKit as the lobby does; joining it loads the match (through
-	/// the loading scene when the player has one, else the test loads it as that scene would).</summary>
+	/// <summary>Creates room ROOM1 in the lobby; joining it loads the match through the loading scene.</summary>
 	static void EnterMatch()
 	{
 		Scenes.RegisterAll();
-		Driver.RegisterScene("TestNetwork", () => { SceneKit.XmlReader(); new GameObject("JBNetworkKit").AddComponent<JBNetworkKit>(); });
-		Driver.LoadScene("TestNetwork");
-		JBNetworkKit.mInstance.SwitchServerRegion(JBServerRegion.DEFAULT);
+		Driver.LoadScene("UINewLobby");
 		Driver.Run(0.1f);
-		JBNetworkKit.mInstance.CreateRoom("ROOM1", true, true, 10);
+		Do("click Canvas(RoomList)/ButtonSet/Button(CreateRoom)", "type Canvas(CreateRoom)/InputField(RoomName) room1",
+			"click Canvas(CreateRoom)/Button(Create)");
 		Driver.Run(2.5f);
-		if (Driver.CurrentScene != JBNetworkKit.gameSceneName) Driver.LoadScene(JBNetworkKit.gameSceneName);
+		Assert.Equal(JBNetworkKit.gameSceneName, Driver.CurrentScene);
 		Driver.Run(0.5f);
 	}
 
