@@ -43,6 +43,9 @@ public static partial class Scenes
 		new GameObject("SkinManager").AddComponent<SkinManager>();
 		new GameObject("ServerTimeDirector").AddComponent<ServerTimeDirector>();
 		new GameObject("Purchaser").AddComponent<Purchaser>().purchaseWay = Purchaser.PurchaseWay.StoreBuy;
+		new GameObject("JBEnum").AddComponent<JBEnum>();
+		new GameObject("StringTest").AddComponent<StringTest>();
+		new GameObject("AtlasHelper").AddComponent<AtlasHelper>().sprites = new[] { Resources.Load<Sprite>("Images/Item/Coin") };
 
 		UIAudios audios = new GameObject("UIAudios").AddComponent<UIAudios>();
 		audios.bgmClip = Resources.Load<AudioClip>("Audios/HomeBGM");
