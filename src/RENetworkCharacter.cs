@@ -185,7 +185,8 @@ public class RENetworkCharacter : Photon.MonoBehaviour
             signNodeObj.SetActive(false);
             // Local player starts with 100, the default skin and no armour or weapon.
             playerAttributes = new NetworkPlayerAttributes(100, "Skin_1", string.Empty, string.Empty);
-            FirstPersonView();
+            firstPerson = UserdataController.GetFirstView();
+            UpdateCharacterView();
             // 按钮绑定事件
             ToolClass.AddTriggerEvent(GameObject.Find("Button(Acttact)"), UnityEngine.EventSystems.EventTriggerType.PointerDown, this.fpsController.AttackStart);
             ToolClass.AddTriggerEvent(GameObject.Find("Button(Acttact)"), UnityEngine.EventSystems.EventTriggerType.PointerUp, this.fpsController.AttackEnd);

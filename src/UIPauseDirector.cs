@@ -240,6 +240,8 @@ public class UIPauseDirector : MonoBehaviour
 		{
 			UserdataController.SetFirstView(false);
 		}
+		JBRoomLogic.mInstance.localCharacter.firstPerson = toggle.isOn;
+		JBRoomLogic.mInstance.localCharacter.UpdateCharacterView();
 	}
 
     public void SettingEveryplayCamChanged(Toggle toggle)
