@@ -1,8 +1,9 @@
 // Stand-in for Photon PUN's PhotonView, Photon.MonoBehaviour, the [PunRPC] attribute, PhotonStream,
 // PhotonMessageInfo and the GetPhotonView extension (the game's Photon server is not rebuilt here). An
 // RPC that reaches the local client calls the [PunRPC] method at once through reflection; one meant
-// for other clients is not delivered (they are not in this process). OnPhotonSerializeView is called on
-// the observed components of the local client's views on each send tick (PhotonNetwork).
+// for other clients is not delivered (they are not in this process; the last one a view sends to a peer
+// is kept for PhotonStandIn.SentToPeer). OnPhotonSerializeView is called on the observed components of
+// the local client's views on each send tick (PhotonNetwork).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -29,6 +30,7 @@ public class PhotonView : Photon.MonoBehaviour
 	public List<Component> ObservedComponents = new List<Component>();
 	internal bool instantiated, removed;
 	internal object[] lastSent;
+	internal (string method, PhotonPlayer to, object[] args) lastToPeer;
 
 	public PhotonPlayer owner { get { return PhotonNetwork.FindPlayer(ownerId); } }
 	public bool isSceneView { get { return ownerId == 0; } }
@@ -54,6 +56,7 @@ public class PhotonView : Photon.MonoBehaviour
 
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
+		if (PhotonNetwork.inRoom && targetPlayer != null && !targetPlayer.isLocal) lastToPeer = (methodName, targetPlayer, parameters);
 		PhotonNetwork.RPC(this, methodName, targetPlayer != null && targetPlayer.isLocal, parameters);
 	}
 
