@@ -134,7 +134,7 @@ public static partial class Scenes
 		Button button = Add<Button>(name, parent);
 		ItemPrefab cell = button.gameObject.AddComponent<ItemPrefab>();
 		cell.btn = button;
-		cell.logoImage = Add<Image>("Logo", button.transform);
+		cell.logoImage = Add<Image>("Image(Logo)", button.transform);
 		cell.pieceBg = Add<Image>("PieceBg", button.transform);
 		cell.numText = Text("Num", button.transform);
 		return cell;
@@ -334,7 +334,7 @@ public static partial class Scenes
 		game.ragePotionCdImage = PotionCd("Image(RageCd)", canvas, out game.ragePotionCdImageFg);
 		game.recoveryPotionCdImage = PotionCd("Image(RecoveryCd)", canvas, out game.recoveryPotionCdImageFg);
 
-		// The props bar: six cells, each with its selection mark.
+		// The props bar: six cells, each with its selection mark; choosing a cell passes its index.
 		Transform props = Node("PropsBar", canvas).transform;
 		props.gameObject.tag = "UIBottomNode";
 		bar.propBarItemArray = new ItemPrefab[6];
@@ -342,6 +342,7 @@ public static partial class Scenes
 		for (int i = 0; i < 6; i++)
 		{
 			bar.propBarItemArray[i] = ItemCell("PropItem_" + (i + 1), props);
+			UnityEventTools.AddIntPersistentListener(bar.propBarItemArray[i].btn.onClick, bar.PropBarItemPressed, i);
 			bar.propBarSelectLogoArray[i] = Node("Select", bar.propBarItemArray[i].transform, false);
 		}
 
@@ -492,7 +493,7 @@ public static partial class Scenes
 		for (int i = 0; i < 4; i++)
 		{
 			bag.handbookRankToggle[i] = Toggle("Rank_" + (i + 1), ranks.transform, false, bag.HandbookRankToggleValueChanged, ranks);
-			bag.handbookRankLogo[i] = Add<Image>("Logo", bag.handbookRankToggle[i].transform);
+			bag.handbookRankLogo[i] = Add<Image>("Image(Logo)", bag.handbookRankToggle[i].transform);
 			bag.handbookRankEquipLogo[i] = Add<Image>("EquipLogo", bag.handbookRankToggle[i].transform, false);
 			bag.handbookRankTitle[i] = Text("Title", bag.handbookRankToggle[i].transform);
 		}
@@ -518,7 +519,7 @@ public static partial class Scenes
 		{
 			Toggle slot = Toggle("SynItem_" + (i + 1), slots.transform, false, bag.SynthesizeItemToggleValueChanged, slots);
 			SynthesizeItemPrefab item = slot.gameObject.AddComponent<SynthesizeItemPrefab>();
-			item.logoImage = Add<Image>("Logo", slot.transform);
+			item.logoImage = Add<Image>("Image(Logo)", slot.transform);
 			// A press on the chosen slot gives its item back (the toggle itself does not change).
 			EventTrigger.Entry press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
 			UnityEventTools.AddObjectPersistentListener(press.callback, bag.SynthesizeItemToggleClick, slot);
@@ -538,7 +539,7 @@ public static partial class Scenes
 		{
 			Toggle t = Add<Toggle>("CardUseItem", null);
 			CardUseItemPrefab card = t.gameObject.AddComponent<CardUseItemPrefab>();
-			card.logoImage = Add<Image>("Logo", t.transform);
+			card.logoImage = Add<Image>("Image(Logo)", t.transform);
 			card.numText = Text("Num", t.transform);
 			return t.gameObject;
 		});

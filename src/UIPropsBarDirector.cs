@@ -186,14 +186,25 @@ public class UIPropsBarDirector : MonoBehaviour
     }
 
     /// <summary>
-    /// A picked-up drop joins the slot that already holds that item; otherwise it goes to the bag.
+    /// A picked-up drop joins the slot that already holds that item, or else the first empty slot
+    /// (held, if that slot is the selected one); with the bar full it goes to the bag.
     /// </summary>
     public void UpdatePropBarByGetDropPropItem(DropPropItemInfo info)
     {
         int index = FindSlotByTag(info.tag);
+        if (index == -1)
+        {
+            index = FindSlotByTag(string.Empty);
+        }
         if (index != -1)
         {
+            propBarDataArray[index].tag = info.tag;
+            propBarDataArray[index].name = info.name;
             propBarDataArray[index].num += info.num;
+            if (index == curSelectIndex)
+            {
+                JBRoomLogic.mInstance.UpdatePlayerAttributesAfterWeaponChanged(propBarDataArray[index]);
+            }
             RefreshPropBar();
         }
         else

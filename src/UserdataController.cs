@@ -437,8 +437,7 @@ public class UserdataController : MonoBehaviour {
     #region RunSkill
     public static bool GetRuneWeaponMasterEnabled()
     {
-        // Always returns true regardless of the stored flag.
-        return true;
+        return ((ObscuredInt)ObscuredPrefs.GetInt("RuneWeaponMasterEnabled", 0)).Equals(1);
     }
 
     public static void SetRuneWeaponMasterEnabled()
@@ -448,7 +447,7 @@ public class UserdataController : MonoBehaviour {
 
     public static bool GetRuneArmorMasterEnabled()
     {
-        return true;
+        return ((ObscuredInt)ObscuredPrefs.GetInt("RuneArmorMasterEnabled", 0)).Equals(1);
     }
 
     public static void SetRuneArmorMasterEnabled()
