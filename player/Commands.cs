@@ -48,6 +48,10 @@ public static partial class Commands
 				return Press(arg, true);
 			case "release":
 				return Press(arg, false);
+			case "animals":
+				return Animals();
+			case "approach":
+				return Approach(arg);
 			default:
 				return "unknown command: " + words[0];
 		}

@@ -12,5 +12,6 @@ public static partial class Scenes
 		RegisterLobby();
 		RegisterSkinEditor();
 		RegisterMatch();
+		RegisterAnimals();
 	}
 }

@@ -421,7 +421,7 @@ public class NetWorkAIControl : MonoBehaviour
                     {
                         foreach (Collider s in c)
                         {
-                            if (s.name.Contains("NetWorkPlayer"))
+                            if (s.name.Contains("NetworkPlayer"))
                             {
                                 mAISeeker.target = s.gameObject;
                                 StateChange(AIState.Rush);
