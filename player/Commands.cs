@@ -48,6 +48,14 @@ public static partial class Commands
 				return Press(arg, true);
 			case "release":
 				return Press(arg, false);
+			case "meet":
+				return Meet(arg);
+			case "strike":
+				return Strike(arg);
+			case "sent":
+				return Sent();
+			case "status":
+				return Status();
 			default:
 				return "unknown command: " + words[0];
 		}

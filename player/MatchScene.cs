@@ -57,7 +57,6 @@ public static partial class Scenes
 		player.AddComponent<PhotonView>().ObservedComponents.Add(character);
 
 		GameObject camera = Node("MainCamera", player.transform);
-		camera.tag = "MainCamera";
 		camera.transform.localPosition = new Vector3(0f, 0.7f, 0f);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<MobileSmoothFollow>();
@@ -109,7 +108,12 @@ public static partial class Scenes
 		r.ArmorRLegObj = Part("ArmorRLeg", r.RLegObj);
 		r.ArmorLBootObj = Part("ArmorLBoot", r.LLegObj);
 		r.ArmorRBootObj = Part("ArmorRBoot", r.RLegObj);
-		model.AddComponent<REItemRenderer>().itemObj = Part("Item", r.RArmObj);
+		// The held item is in the hand at the arm's end and lies along the arm, which first person points where
+		// the camera looks: a bow's arrow leaves along its item's (-1, 1, 0).
+		Transform item = Part("Item", r.RArmObj);
+		item.localPosition = new Vector3(0f, -0.75f, 0f);
+		item.localEulerAngles = new Vector3(0f, 90f, 135f);
+		model.AddComponent<REItemRenderer>().itemObj = item;
 		return r;
 	}
 
@@ -310,6 +314,10 @@ public static partial class Scenes
 		GameObject itemPrefab = Driver.Prefab(null, () => ItemCell("ItemPrefab", null).gameObject);
 		Transform canvas = new GameObject("Canvas(Game)").transform;
 		canvas.gameObject.AddComponent<IphoneXUIAdapt>();
+		// The HUD's own orthographic camera is the scene's main camera: JoystickHide maps touches with it.
+		Camera hudCamera = Add<Camera>("UICamera", null);
+		hudCamera.gameObject.tag = "MainCamera";
+		hudCamera.orthographic = true;
 
 		// Always on screen: role, messages, the controls and the HUD buttons.
 		game.roleText = Text("Text(Role)", canvas);
@@ -334,7 +342,7 @@ public static partial class Scenes
 		game.ragePotionCdImage = PotionCd("Image(RageCd)", canvas, out game.ragePotionCdImageFg);
 		game.recoveryPotionCdImage = PotionCd("Image(RecoveryCd)", canvas, out game.recoveryPotionCdImageFg);
 
-		// The props bar: six cells, each with its selection mark.
+		// The props bar: six cells, each with its selection mark; choosing a cell passes its index.
 		Transform props = Node("PropsBar", canvas).transform;
 		props.gameObject.tag = "UIBottomNode";
 		bar.propBarItemArray = new ItemPrefab[6];
@@ -342,6 +350,7 @@ public static partial class Scenes
 		for (int i = 0; i < 6; i++)
 		{
 			bar.propBarItemArray[i] = ItemCell("PropItem_" + (i + 1), props);
+			UnityEventTools.AddIntPersistentListener(bar.propBarItemArray[i].btn.onClick, bar.PropBarItemPressed, i);
 			bar.propBarSelectLogoArray[i] = Node("Select", bar.propBarItemArray[i].transform, false);
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's rendering (the engine is not on this machine): nothing is drawn. Renderers,
 // materials, shader property ids, lights, the ambient settings and 3D text keep what is set and answer
 // it back; a Texture2D holds its pixels and reads and writes PNG (BigGustave); a Mesh keeps its arrays;
-// a Camera maps screen points into the world by its perspective.
+// a Camera maps screen points into the world by its perspective or, orthographic, by its size.
 using System;
 using System.Collections.Generic;
 using BigGustave;
@@ -146,6 +146,8 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
 
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
@@ -162,10 +164,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>z is the distance in front of the camera.</summary>
+		/// <summary>z is the distance in front of the camera; an orthographic camera sees orthographicSize up and down at any distance.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			float halfH = position.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), halfW = halfH * pixelWidth / pixelHeight;
+			float halfH = orthographic ? orthographicSize : position.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), halfW = halfH * pixelWidth / pixelHeight;
 			var local = new Vector3((2f * position.x / pixelWidth - 1f) * halfW, (2f * position.y / pixelHeight - 1f) * halfH, position.z);
 			return transform.position + transform.rotation * local;
 		}
