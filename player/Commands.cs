@@ -52,6 +52,14 @@ public static partial class Commands
 				return Animals();
 			case "approach":
 				return Approach(arg);
+			case "meet":
+				return Meet(arg);
+			case "strike":
+				return Strike(arg);
+			case "sent":
+				return Sent();
+			case "status":
+				return Status();
 			default:
 				return "unknown command: " + words[0];
 		}

@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>
 /// Custom skins in the match (G19): another player's is asked for when his character shows a custom skin
 /// and is worn when his answer comes; the local player's own is worn and sent to whoever asks. RPCs to a
-/// peer are not delivered here, so the test reads what was sent to him (PhotonStandIn.SentToPeer) and
+/// peer are not delivered here, so the test reads what was sent to him (PhotonStandIn.Rpcs) and
 /// delivers his answer to JBRPC as his client's RPC would arrive.
 /// </summary>
 public class MirrorSkinTests
@@ -37,7 +37,6 @@ public class MirrorSkinTests
 		return tex;
 	}
 
-	static PhotonView Scene { get { return JBRPC.mInstance.GetComponent<PhotonView>(); } }
 	static RENetworkCharacter Bob { get { return GameObject.FindGameObjectsWithTag("NetworkPlayer").Select(p => p.GetComponent<RENetworkCharacter>()).Single(c => !c.photonView.isMine); } }
 	static Color[] Worn(RENetworkCharacter c) { return ((Texture2D)c.playerRender.HeadObj.GetComponent<MeshRenderer>().sharedMaterial.mainTexture).GetPixels(); }
 
@@ -70,8 +69,8 @@ public class MirrorSkinTests
 		Driver.Run(2f); // the player list is rebuilt 1.5 s after Bob joined
 
 		BobWears("Custom Skin 3");
-		var request = PhotonStandIn.SentToPeer(Scene);
-		Assert.Equal(("ReceiveSkinRequest", "Bob"), (request.method, request.to.name));
+		var request = PhotonStandIn.Rpcs.Last(r => r.method == "ReceiveSkinRequest");
+		Assert.Equal("Bob", request.target);
 		Assert.Equal(PhotonNetwork.player.ID, ProtoSerialize.Deserialize<int>((byte[])request.args[0]));
 
 		Texture2D red = RedSkin();
@@ -79,7 +78,7 @@ public class MirrorSkinTests
 		Assert.Equal(red.GetPixels(), Worn(Bob));
 		Assert.Equal("Custom Skin 3", Bob.playerRender.m_SkinName);
 		Driver.Run(1f);
-		Assert.Same(request.args, PhotonStandIn.SentToPeer(Scene).args); // asked once
+		Assert.Single(PhotonStandIn.Rpcs, r => r.method == "ReceiveSkinRequest"); // asked once
 		Assert.Equal(red.GetPixels(), Worn(Bob));
 		Assert.Empty(Driver.Errors);
 	}
@@ -128,8 +127,8 @@ public class MirrorSkinTests
 		Do("peer Bob");
 		PhotonPlayer bob = PhotonNetwork.otherPlayers[0];
 		JBRPC.mInstance.ReceiveSkinRequest(ProtoSerialize.Serialize<int>(bob.ID)); // Bob's client asks
-		var answer = PhotonStandIn.SentToPeer(Scene);
-		Assert.Equal(("ReceiveSkinInfo", bob), (answer.method, answer.to));
+		var answer = PhotonStandIn.Rpcs.Last(r => r.method == "ReceiveSkinInfo");
+		Assert.Equal(bob.name, answer.target);
 		PlayerSkinInfo info = ProtoSerialize.Deserialize<PlayerSkinInfo>((byte[])answer.args[0]);
 		Assert.Equal(me.photonView.viewID, info.id);
 		Texture2D sent = new Texture2D(2, 2);

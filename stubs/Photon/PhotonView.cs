@@ -1,8 +1,8 @@
 // Stand-in for Photon PUN's PhotonView, Photon.MonoBehaviour, the [PunRPC] attribute, PhotonStream,
 // PhotonMessageInfo and the GetPhotonView extension (the game's Photon server is not rebuilt here). An
 // RPC that reaches the local client calls the [PunRPC] method at once through reflection; one meant
-// for other clients is not delivered (they are not in this process; the last one a view sends to a peer
-// is kept for PhotonStandIn.SentToPeer). OnPhotonSerializeView is called on the observed components of
+// for other clients is not delivered (they are not in this process; PhotonStandIn.Rpcs lists what was
+// sent). OnPhotonSerializeView is called on the observed components of
 // the local client's views on each send tick (PhotonNetwork).
 using System;
 using System.Collections.Generic;
@@ -30,7 +30,6 @@ public class PhotonView : Photon.MonoBehaviour
 	public List<Component> ObservedComponents = new List<Component>();
 	internal bool instantiated, removed;
 	internal object[] lastSent;
-	internal (string method, PhotonPlayer to, object[] args) lastToPeer;
 
 	public PhotonPlayer owner { get { return PhotonNetwork.FindPlayer(ownerId); } }
 	public bool isSceneView { get { return ownerId == 0; } }
@@ -51,13 +50,12 @@ public class PhotonView : Photon.MonoBehaviour
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		bool toLocal = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
-		PhotonNetwork.RPC(this, methodName, toLocal, parameters);
+		PhotonNetwork.RPC(this, methodName, target.ToString(), toLocal, parameters);
 	}
 
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
-		if (PhotonNetwork.inRoom && targetPlayer != null && !targetPlayer.isLocal) lastToPeer = (methodName, targetPlayer, parameters);
-		PhotonNetwork.RPC(this, methodName, targetPlayer != null && targetPlayer.isLocal, parameters);
+		PhotonNetwork.RPC(this, methodName, targetPlayer?.name, targetPlayer != null && targetPlayer.isLocal, parameters);
 	}
 
 	/// <summary>Calls the [PunRPC] methods of that name on this object's scripts, with the info last when the method takes it.</summary>
