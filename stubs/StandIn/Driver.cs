@@ -48,7 +48,7 @@ namespace StandIn
 		}
 		public static GameObject LoadPrefab(string path) { return s_Prefabs.TryGetValue(path, out GameObject go) ? go : null; }
 
-		/// <summary>Destroys every object, kept ones too, and forgets time: a fresh start of the program.</summary>
+		/// <summary>Destroys every object, kept ones too, forgets time and seeds Random again: a fresh start of the program.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Roots.ToArray()) DestroyNow(go);
@@ -56,6 +56,7 @@ namespace StandIn
 			s_PendingScene = null; CurrentScene = "";
 			Time.time = 0; Time.frameCount = 0;
 			PlayerPrefs.Load();
+			UnityEngine.Random.InitState(0);
 			OnReset?.Invoke();
 		}
 
