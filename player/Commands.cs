@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -48,13 +49,18 @@ public static partial class Commands
 				return Press(arg, true);
 			case "release":
 				return Press(arg, false);
+			case "goto":
+				return Goto(arg);
 			default:
 				return "unknown command: " + words[0];
 		}
 	}
 
 	/// <summary>The object at a path such as "Canvas(First)/Button(Create)", inactive ones too.</summary>
-	public static GameObject Find(string path)
+	public static GameObject Find(string path) { return FindAll(path).FirstOrDefault(); }
+
+	/// <summary>Every object at that path, in scene order.</summary>
+	public static IEnumerable<GameObject> FindAll(string path)
 	{
 		string[] parts = path.Trim('/').Split('/');
 		foreach (GameObject go in Driver.AllSceneObjects())
@@ -63,9 +69,8 @@ public static partial class Commands
 			Transform t = go.transform;
 			int i = parts.Length - 2;
 			for (; i >= 0 && t.parent != null && t.parent.name == parts[i]; i--) t = t.parent;
-			if (i < 0) return go;
+			if (i < 0) yield return go;
 		}
-		return null;
 	}
 
 	/// <summary>A click as the user makes it: only on an active, interactable control.</summary>

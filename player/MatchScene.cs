@@ -5,6 +5,7 @@
 // and the bag's character. Also the prefabs the match instantiates by name: the player, the global
 // info, the two chests and the dropped prop. Places not given by the scripts' own positions
 // (GameDataKit) are laid out plainly; art is missing, so models are bare renderers.
+using System.Collections.Generic;
 using ObveVo;
 using StandIn;
 using UnityEditor.Events;
@@ -134,7 +135,7 @@ public static partial class Scenes
 		Button button = Add<Button>(name, parent);
 		ItemPrefab cell = button.gameObject.AddComponent<ItemPrefab>();
 		cell.btn = button;
-		cell.logoImage = Add<Image>("Logo", button.transform);
+		cell.logoImage = Add<Image>("Image(Logo)", button.transform);
 		cell.pieceBg = Add<Image>("PieceBg", button.transform);
 		cell.numText = Text("Num", button.transform);
 		return cell;
@@ -210,6 +211,9 @@ public static partial class Scenes
 		Floor("CellFloor(Left)", prison, new Vector3(-17f, 5.58f, 0f), new Vector3(6f, 1f, 44f));
 		Floor("CellFloor(Right)", prison, new Vector3(17f, 5.58f, 0f), new Vector3(6f, 1f, 44f));
 		Floor("StartRoomFloor", prison, new Vector3(1439.5f, -9.7f, 119f), new Vector3(30f, 1f, 30f));
+		// The floors under the chest spots off the ground (the buildings are art; only their floors are kept).
+		foreach (Vector3 p in new List<Vector3>(GameDataKit.chestOtherPos) { GameDataKit.chestGlovesPos, GameDataKit.chestHelicopterKeyPos })
+			if (p.y < 0f || p.y > 1f) Floor("ChestFloor", prison, p - new Vector3(0f, 0.9f, 0f), new Vector3(4f, 1f, 4f));
 
 		// One door per character of the synced handle status (29), each with a handle on both sides.
 		Transform doors = Node("Doors", prison).transform;
@@ -240,10 +244,15 @@ public static partial class Scenes
 		passage.sailsObj = Node("Sails", boat, false);
 		passage.rudderObj = Node("Rudder", boat, false);
 		passage.boatBoardPoint = Node("BoardPoint", boat).transform;
+		passage.boatBoardPoint.localPosition = new Vector3(0f, 0f, -6f); // on deck, past the rudder
 		Spot("PassageBook", passage.transform, "PassageBook", new Vector3(5f, 0.5f, 50f));
 
-		// The spy tasks' places: entering one is what JBPlayerLogic checks by name.
+		// The spy tasks' places: entering one is what JBPlayerLogic checks by name; it clears its flag on
+		// leaving the room around it ("library", "restaurant", "bathroom").
 		Transform tasks = Node("SpyTasks", prison).transform;
+		Spot("library", tasks, "Untagged", new Vector3(-8f, 2f, 25f), true, new Vector3(10f, 4f, 10f));
+		Spot("restaurant", tasks, "Untagged", new Vector3(8f, 2f, 25f), true, new Vector3(10f, 4f, 10f));
+		Spot("bathroom", tasks, "Untagged", new Vector3(-8f, 2f, -25f), true, new Vector3(10f, 4f, 10f));
 		Spot("task_library", tasks, "Untagged", new Vector3(-8f, 1.5f, 25f), true, new Vector3(6f, 3f, 6f));
 		Spot("task_restaurant", tasks, "Untagged", new Vector3(8f, 1.5f, 25f), true, new Vector3(6f, 3f, 6f));
 		Spot("task_bathroom", tasks, "Untagged", new Vector3(-8f, 1.5f, -25f), true, new Vector3(6f, 3f, 6f));
@@ -274,6 +283,7 @@ public static partial class Scenes
 	static GameObject Handle(string name, Transform parent, Transform door, Vector3 position, bool active)
 	{
 		GameObject go = Spot(name, parent, "DoorHandle", position);
+		go.transform.rotation = Quaternion.LookRotation(position - door.position); // facing its side of the door
 		HandleItemManager handle = go.AddComponent<HandleItemManager>();
 		handle.handleActive = active;
 		handle.handleObj = Node("Handle", go.transform);
@@ -343,6 +353,7 @@ public static partial class Scenes
 		{
 			bar.propBarItemArray[i] = ItemCell("PropItem_" + (i + 1), props);
 			bar.propBarSelectLogoArray[i] = Node("Select", bar.propBarItemArray[i].transform, false);
+			UnityEventTools.AddIntPersistentListener(bar.propBarItemArray[i].btn.onClick, bar.PropBarItemPressed, i);
 		}
 
 		task.taskNode = Node("Task", canvas, false);

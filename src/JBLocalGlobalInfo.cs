@@ -263,7 +263,7 @@ public class JBLocalGlobalInfo : MonoBehaviour
                 string outsideDoorStatus = JBNetworkGlobalInfo.mInstance.handleStausStr.Split('^')[0];
                 string insidedDoorStatus = JBNetworkGlobalInfo.mInstance.handleStausStr.Split('^')[1];
                 // The outside state is overwritten only if the inside handle is already installed.
-                // Open is stored as '0' and closed as '1'.
+                // isOpen is the door before this use, which turns it, so '1' marks a door now open.
                 if (insidedDoorStatus[info.index] == '1')
                 {
                     outsideDoorStatus = outsideDoorStatus.Remove(info.index, 1);

@@ -99,6 +99,15 @@ public class JBNetworkGlobalInfo : Photon.MonoBehaviour
 
     #region phonyton callback
 
+    // The doors' handles are not in the serialized state, so the master sends them to a late joiner.
+    void OnPhotonPlayerConnected(PhotonPlayer newPlayer)
+    {
+        if (PhotonNetwork.isMasterClient)
+        {
+            JBRPC.mInstance.SyncHandleStatus(handleStausStr, newPlayer);
+        }
+    }
+
     void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
     {
     }

@@ -7,7 +7,7 @@ using Xunit;
 public class MatchTests
 {
 	/// <summary>Creates room ROOM1 in the lobby; joining it loads the match through the loading scene.</summary>
-	static void EnterMatch()
+	internal static void EnterMatch()
 	{
 		Scenes.RegisterAll();
 		Driver.LoadScene("UINewLobby");
@@ -20,7 +20,7 @@ public class MatchTests
 	}
 
 	/// <summary>Tester uses a Cop Card from the bag's warehouse, then Bob joins and the master starts the match.</summary>
-	static void EnterAsCopWithBob()
+	internal static void EnterAsCopWithBob()
 	{
 		TestGame.Fresh();
 		UserdataController.SetUsername("Tester");
@@ -31,15 +31,15 @@ public class MatchTests
 		Driver.Run(2f);
 	}
 
-	static void Do(params string[] commands)
+	internal static void Do(params string[] commands)
 	{
 		foreach (string c in commands) Assert.DoesNotMatch("^(no |not |disabled|unknown)", Commands.Execute(c));
 	}
 
-	static string TextOf(string path) { return Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
-	static bool Shown(string path) { return Commands.Find(path).activeInHierarchy; }
-	static JBNetworkGlobalInfo Info { get { return JBNetworkGlobalInfo.mInstance; } }
-	static RENetworkCharacter Me { get { return JBRoomLogic.mInstance.localCharacter; } }
+	internal static string TextOf(string path) { return Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+	internal static bool Shown(string path) { return Commands.Find(path).activeInHierarchy; }
+	internal static JBNetworkGlobalInfo Info { get { return JBNetworkGlobalInfo.mInstance; } }
+	internal static RENetworkCharacter Me { get { return JBRoomLogic.mInstance.localCharacter; } }
 
 	[Fact]
 	public void CreatingARoomSpawnsThePlayerFillsTwentyChestsAndSetsThePause()

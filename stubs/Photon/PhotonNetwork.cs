@@ -29,6 +29,7 @@ public static class PhotonNetwork
 	static readonly List<(int frame, Action act)> s_Later = new List<(int, Action)>();
 	static float s_NextSend;
 	internal static int ping;
+	internal static readonly List<(string method, string target, object[] args)> s_Rpcs = new List<(string, string, object[])>();
 
 	public static bool autoJoinLobby;
 	public static bool automaticallySyncScene;
@@ -50,6 +51,7 @@ public static class PhotonNetwork
 		s_Player = new PhotonPlayer(-1, "", true);
 		s_Rooms.Clear();
 		s_Later.Clear();
+		s_Rpcs.Clear();
 		s_NextSend = 0;
 		ping = 50;
 		CloudRegion = CloudRegionCode.none;
@@ -331,9 +333,10 @@ public static class PhotonNetwork
 	internal static PhotonPlayer FindPlayer(int id) { return inRoom ? s_Room.players.Find(p => p.ID == id) : null; }
 
 	// RPCs and serialization ----------------------------------------------------------------------------
-	internal static void RPC(PhotonView view, string methodName, bool toLocal, object[] args)
+	internal static void RPC(PhotonView view, string methodName, string target, bool toLocal, object[] args)
 	{
 		if (!inRoom) { Debug.LogWarning("RPCs can only be sent in rooms. Call of \"" + methodName + "\" gets executed locally only, if at all."); return; }
+		s_Rpcs.Add((methodName, target, args));
 		if (toLocal) view.ExecuteRpc(methodName, args, new PhotonMessageInfo(s_Player, time, view));
 	}
 

@@ -1,8 +1,8 @@
 // The Photon PUN stand-in's own calls (not Photon API; the game's Photon server is not rebuilt here):
 // what the other players would do. The player's typed commands and the tests use them to list rooms of
 // other players, let passive peers join or leave the current room, instantiate a peer's objects (not
-// mine), set the ping, and read or feed what OnPhotonSerializeView writes or reads. The stand-in forgets
-// all of it when StandIn.Driver.Reset() runs.
+// mine), set the ping, read the RPCs sent, and read or feed what OnPhotonSerializeView writes or reads.
+// The stand-in forgets all of it when StandIn.Driver.Reset() runs.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -44,6 +44,10 @@ public static class PhotonStandIn
 
 	/// <summary>The values the view's observed scripts wrote on the last send tick; null before the first.</summary>
 	public static object[] Sent(PhotonView view) { return view.lastSent; }
+
+	/// <summary>The RPCs this client sent in its room, oldest first: method, target (All, MasterClient, … or the
+	/// player's name) and arguments; those to other players are sent but not delivered, as they are not here.</summary>
+	public static IReadOnlyList<(string method, string target, object[] args)> Rpcs { get { return PhotonNetwork.s_Rpcs; } }
 
 	/// <summary>Delivers an update from the view's owner: its observed scripts read the values (OnPhotonSerializeView, isWriting false).</summary>
 	public static void Receive(PhotonView view, params object[] values)

@@ -49,12 +49,12 @@ public class PhotonView : Photon.MonoBehaviour
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		bool toLocal = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
-		PhotonNetwork.RPC(this, methodName, toLocal, parameters);
+		PhotonNetwork.RPC(this, methodName, target.ToString(), toLocal, parameters);
 	}
 
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
-		PhotonNetwork.RPC(this, methodName, targetPlayer != null && targetPlayer.isLocal, parameters);
+		PhotonNetwork.RPC(this, methodName, targetPlayer?.name, targetPlayer != null && targetPlayer.isLocal, parameters);
 	}
 
 	/// <summary>Calls the [PunRPC] methods of that name on this object's scripts, with the info last when the method takes it.</summary>
