@@ -51,8 +51,6 @@ public static partial class Commands
 				return Press(arg, false);
 			case "animals":
 				return Animals();
-			case "approach":
-				return Approach(arg);
 			case "meet":
 				return Meet(arg);
 			case "strike":

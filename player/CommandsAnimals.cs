@@ -1,5 +1,4 @@
-// The animals' typed commands: what the user sees of the match's animals and of the drops on the ground,
-// and walking up to an animal.
+// The animals' typed commands: what the user sees of the match's animals and of the drops on the ground.
 using System.Collections.Generic;
 using System.Globalization;
 using StandIn;
@@ -27,22 +26,5 @@ public static partial class Commands
 	static string Away(Vector3 from, Vector3 to)
 	{
 		return Vector3.Distance(from, to).ToString("0.0", CultureInfo.InvariantCulture) + " m away";
-	}
-
-	/// <summary>approach N: you walk up to animal N (as `animals` numbers them) and stand 2 m from it, facing
-	/// it. It stands in for walking there with the joystick, which does not move the player yet.</summary>
-	static string Approach(string arg)
-	{
-		GameObject[] animals = GameObject.FindGameObjectsWithTag("AI");
-		if (JBRoomLogic.mInstance == null || JBRoomLogic.mInstance.localPlayer == null || !int.TryParse(arg, out int n) || n < 1 || n > animals.Length)
-			return "no animal " + arg + " (see animals)";
-		Transform me = JBRoomLogic.mInstance.localPlayer.transform;
-		Vector3 at = animals[n - 1].transform.position, back = me.position - at;
-		back.y = 0;
-		back = back == Vector3.zero ? Vector3.back : back.normalized;
-		me.position = at + back * 2f;
-		me.rotation = Quaternion.LookRotation(-back);
-		Driver.Frame();
-		return "you stand 2 m from " + animals[n - 1].name + ", facing it";
 	}
 }

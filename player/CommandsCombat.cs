@@ -66,7 +66,8 @@ public static partial class Commands
 		if (me == null) return "not in a match";
 		NetworkPlayerAttributes a = me.playerAttributes;
 		return "hp " + a.hp + ", hunger " + a.hunger + ", damage " + a.damage + ", defense " + a.defense + ", speed " + a.speed
-			+ ", weapon " + (a.weapon == string.Empty ? "none" : a.weapon) + ", " + a.team + ", " + me.m_PlayerState;
+			+ ", weapon " + (a.weapon == string.Empty ? "none" : a.weapon) + ", " + a.team + ", " + me.m_PlayerState
+			+ ", at " + me.transform.position.ToString("0.0");
 	}
 
 	static RENetworkCharacter PeerCharacter(string name)

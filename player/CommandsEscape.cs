@@ -1,5 +1,5 @@
-// The match's walk stand-in: until the joystick and the look drag move the local player (see JoystickHide),
-// "goto" takes him to an object of the scene and turns him to look at it, as walking there and looking would.
+// The match's way to an object: the scene has no map to read, so "goto" takes the local player to an object
+// of the scene and turns him to look at it, as walking there with the joystick and looking would.
 using System.Linq;
 using StandIn;
 using UnityEngine;
