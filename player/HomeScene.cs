@@ -276,10 +276,10 @@ public static partial class Scenes
 	}
 
 	/// <summary>A character for REPlayerRenderer: the six parts and the eight armor parts with their renderers, and
-	/// the held item under the right arm (hidden while the hand is empty).</summary>
-	public static REPlayerRenderer Character(Transform parent)
+	/// the held item in the right hand (hidden while the hand is empty).</summary>
+	public static REPlayerRenderer Character(Transform parent, string name = "Player")
 	{
-		GameObject player = SceneKit.Node("Player", parent);
+		GameObject player = SceneKit.Node(name, parent);
 		Transform Part(string name, Transform p)
 		{
 			Transform t = SceneKit.Node(name, p).transform;
@@ -303,6 +303,10 @@ public static partial class Scenes
 		r.ArmorRBootObj = Part("ArmorRBoot", r.RLegObj);
 		REItemRenderer item = player.AddComponent<REItemRenderer>();
 		item.itemObj = Part("Item", r.RArmObj);
+		// The item is at the arm's end and lies along the arm, which first person points where the camera
+		// looks: a bow's arrow leaves along its item's (-1, 1, 0).
+		item.itemObj.localPosition = new Vector3(0f, -0.75f, 0f);
+		item.itemObj.localEulerAngles = new Vector3(0f, 90f, 135f);
 		item.itemObj.gameObject.SetActive(false);
 		return r;
 	}

@@ -85,42 +85,9 @@ public static partial class Scenes
 
 		character.meshNode = Node("MeshNode", player.transform).transform;
 		character.meshNode.localPosition = new Vector3(0f, -1f, 0f);
-		character.playerRender = CharacterModel(character.meshNode);
+		character.playerRender = Character(character.meshNode, "Renderer");
 		character.itemRender = character.playerRender.GetComponent<REItemRenderer>();
 		return player;
-	}
-
-	/// <summary>The character model: body parts, the armor over them, the held item in the right hand.</summary>
-	static REPlayerRenderer CharacterModel(Transform parent)
-	{
-		GameObject model = Node("Renderer", parent);
-		REPlayerRenderer r = model.AddComponent<REPlayerRenderer>();
-		r.HeadObj = Part("Head", model.transform);
-		r.BodyObj = Part("Body", model.transform);
-		r.LArmObj = Part("LArm", model.transform);
-		r.RArmObj = Part("RArm", model.transform);
-		r.LLegObj = Part("LLeg", model.transform);
-		r.RLegObj = Part("RLeg", model.transform);
-		r.ArmorHeadObj = Part("ArmorHead", r.HeadObj);
-		r.ArmorBodyObj = Part("ArmorBody", r.BodyObj);
-		r.ArmorLArmObj = Part("ArmorLArm", r.LArmObj);
-		r.ArmorRArmObj = Part("ArmorRArm", r.RArmObj);
-		r.ArmorLLegObj = Part("ArmorLLeg", r.LLegObj);
-		r.ArmorRLegObj = Part("ArmorRLeg", r.RLegObj);
-		r.ArmorLBootObj = Part("ArmorLBoot", r.LLegObj);
-		r.ArmorRBootObj = Part("ArmorRBoot", r.RLegObj);
-		// The held item is in the hand at the arm's end and lies along the arm, which first person points where
-		// the camera looks: a bow's arrow leaves along its item's (-1, 1, 0).
-		Transform item = Part("Item", r.RArmObj);
-		item.localPosition = new Vector3(0f, -0.75f, 0f);
-		item.localEulerAngles = new Vector3(0f, 90f, 135f);
-		model.AddComponent<REItemRenderer>().itemObj = item;
-		return r;
-	}
-
-	static Transform Part(string name, Transform parent)
-	{
-		return Add<MeshRenderer>(name, parent).transform;
 	}
 
 	static GameObject Chest(string name)
@@ -271,7 +238,7 @@ public static partial class Scenes
 		inBag.transform.position = new Vector3(0f, -500f, 0f);
 		inBag.AddComponent<PlayerInBagRotate>();
 		CharacterManagerInBag bagCharacter = inBag.AddComponent<CharacterManagerInBag>();
-		bagCharacter.pRenderer = CharacterModel(inBag.transform);
+		bagCharacter.pRenderer = Character(inBag.transform, "Renderer");
 		bagCharacter.iRenderer = bagCharacter.pRenderer.GetComponent<REItemRenderer>();
 
 		new GameObject("PatrolShip").AddComponent<testween>().transform.position = new Vector3(100f, -1f, 0f);
