@@ -664,6 +664,7 @@ public class JBPlayerLogic : MonoBehaviour
 				}
 			}
 		}
+		networkCharacter.playerAttributes.id = this.GetComponent<PhotonView>().viewID;
 		// The initial values are captured from the fresh attributes. The hungerFactor reset on
 		// death keeps them consistent with the rebuilt stats.
 		initialDamage = networkCharacter.playerAttributes.damage;

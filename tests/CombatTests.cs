@@ -91,6 +91,7 @@ public class CombatTests
 		Assert.Contains(GameDataKit.bornPos, p => p.x == Me.transform.position.x && p.z == Me.transform.position.z);
 		Assert.Equal(100, Me.playerAttributes.hp);
 		Assert.Equal(PunTeams.Team.spy, Me.playerAttributes.team);
+		Assert.Equal(Me.photonView.viewID, Me.playerAttributes.id); // its hits are still traced to it
 		Assert.Empty(Driver.Errors);
 	}
 
