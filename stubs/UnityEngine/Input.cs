@@ -15,6 +15,8 @@ namespace UnityEngine
 	{
 		static Touch[] s_Touches = new Touch[0];
 
+		static Input() { StandIn.Driver.OnReset += () => s_Touches = new Touch[0]; }
+
 		/// <summary>The stand-in's own hook: the touches the scripts read from now on, until set again.</summary>
 		public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
 
