@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static MatchTests;
 
 /// <summary>
 /// Custom skins in the match (G19): another player's is asked for when his character shows a custom skin
@@ -12,11 +13,6 @@ using Xunit;
 /// </summary>
 public class MirrorSkinTests
 {
-	static void Do(params string[] commands)
-	{
-		foreach (string c in commands) Assert.DoesNotMatch("^(no |not |disabled|unknown)", Commands.Execute(c));
-	}
-
 	/// <summary>Creates room ROOM1 in the lobby and stays until the match scene has loaded.</summary>
 	static void EnterMatch()
 	{
