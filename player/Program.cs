@@ -1,5 +1,5 @@
 // The host's part (what the Unity player does for the scripts): registers the scenes and prefabs,
-// loads the first scene and runs the frame loop, reading the user's typed commands from standard input.
+// loads the first scene (or the one the first argument names) and runs the frame loop, reading the user's typed commands from standard input.
 using System;
 using System.Globalization;
 using StandIn;
@@ -11,7 +11,7 @@ public static class Program
 		// The scripts parse their tables' numbers with the current culture, as the phone's player does.
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Scenes.RegisterAll();
-		Driver.LoadScene(Scenes.First);
+		Driver.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
 		Driver.Frame();
 		string line;
 		while ((line = Console.ReadLine()) != null)

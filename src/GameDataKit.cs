@@ -176,7 +176,7 @@ public class GameDataKit : MonoBehaviour
         newPlayerAttributes.weapon = GetCurWeaponName();
 
         newPlayerAttributes.name = UserdataController.GetUsername();
-
+        newPlayerAttributes.id = playerAttributes.id;
 
 
         WeaponData weaponData = new WeaponData();
@@ -196,8 +196,8 @@ public class GameDataKit : MonoBehaviour
 
     /// <summary>
     /// This works like the weapon update, but for armor. It stores armorTag as the current armor
-    /// and keeps hp, distance and skin. Damage goes back to base without the weapon bonus, because
-    /// only the armor is added back below.
+    /// and keeps hp, distance and skin. Damage is the base with the held weapon's bonus, as the
+    /// weapon update gives it, so the armor change keeps the weapon as the weapon change keeps the armor.
     /// </summary>
     public static NetworkPlayerAttributes UpdatePlayerAttributesAfterArmorChanged(NetworkPlayerAttributes playerAttributes, string armorTag)
     {
@@ -222,7 +222,7 @@ public class GameDataKit : MonoBehaviour
         newPlayerAttributes.weapon = GetCurWeaponName();
 
         newPlayerAttributes.name = UserdataController.GetUsername();
-
+        newPlayerAttributes.id = playerAttributes.id;
 
 
 
@@ -232,6 +232,11 @@ public class GameDataKit : MonoBehaviour
         {
             armorData = GetAllArmorDataDictionary()[UserdataController.GetCurArmorTag()];
             newPlayerAttributes.defense = (byte)(basePlayerAttributes.defense + armorData.defense);
+        }
+
+        if (GetAllWeaponDataDictionary().ContainsKey(UserdataController.GetCurWeaponTag()))
+        {
+            newPlayerAttributes.damage = (byte)(basePlayerAttributes.damage + GetAllWeaponDataDictionary()[UserdataController.GetCurWeaponTag()].damage);
         }
 
 

@@ -128,6 +128,12 @@ public class BagTests
 		Assert.Equal(new[] { "1: [" + Weapon("Knife_1").name + "]", "2: [Bread] | 3" }, Cells("PropsBar"));
 		Do("click PropsBar/PropItem_1");
 		Assert.Equal(Weapon("Knife_1").name, Me.playerAttributes.weapon);
+
+		// An armor put on keeps the held weapon's damage.
+		UserdataController.AddBagItemNum("Armor Use Card", 1);
+		Do("click Toggle(Equip)", "click Toggle(Armor)", "pick ArmorGrid 1", "click Equip/Button(Equip)", "pick CardUseGrid 1", "click CardUse/Button(Use)");
+		Assert.Equal(GameDataKit.GetAllArmorDataDictionary()["Armor1_0"].name, Me.playerAttributes.armor);
+		Assert.Equal(BaseDamage + Weapon("Knife_1").damage, Me.playerAttributes.damage);
 		Assert.Empty(Driver.Errors);
 	}
 

@@ -204,10 +204,10 @@ public class LobbyTests
 	public void ConnectionJoinsOrCreatesRoomTest()
 	{
 		TestGame.Fresh();
-		TestGame.LoadTables();
-		new GameObject("Connection").AddComponent<Connection>();
+		Scenes.RegisterAll();
+		Driver.LoadScene("Connection");
 		Driver.Run(0.1f);
 		Assert.Equal("test", PhotonNetwork.room.name);
-		if (Resources.Load("NetworkPlayer") != null) Assert.NotNull(GameObject.Find("NetworkPlayer(Clone)"));
+		Assert.NotNull(GameObject.Find("NetworkPlayer(Clone)"));
 	}
 }
