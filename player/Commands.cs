@@ -61,6 +61,14 @@ public static partial class Commands
 				return Status();
 			case "goto":
 				return Goto(arg);
+			case "ping":
+				return Ping(arg);
+			case "ad":
+				return Ad();
+			case "say":
+				return Say(arg);
+			case "vote":
+				return Vote(arg);
 			default:
 				return "unknown command: " + words[0];
 		}
@@ -120,10 +128,13 @@ public static partial class Commands
 		return path + " reads \"" + field.text + "\"";
 	}
 
-	/// <summary>What the user sees of an object: shown or not, its text, toggle, fill, and what it shows inside.</summary>
-	public static string Show(string path)
+	/// <summary>show [PATH [N]]: what the user sees of an object (the Nth at that path): shown or not, its text, toggle,
+	/// fill, sprite, colour, facing, light, sound and worn skin, and the same of what it shows inside.</summary>
+	public static string Show(string arg)
 	{
-		GameObject go = path.Length == 0 ? null : Find(path);
+		int space = arg.LastIndexOf(' '), n = 1;
+		string path = space > 0 && int.TryParse(arg.Substring(space + 1), out n) ? arg.Substring(0, space) : arg;
+		GameObject go = path.Length == 0 ? null : FindAll(path).Skip(Mathf.Max(n, 1) - 1).FirstOrDefault();
 		var lines = new List<string>();
 		if (go == null)
 		{
@@ -155,5 +166,20 @@ public static partial class Commands
 		if (selectable != null && !selectable.interactable) lines.Add(indent + "disabled");
 		Image image = go.GetComponent<Image>();
 		if (image != null && image.fillAmount < 1f) lines.Add(indent + "fill: " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+		if (image != null && image.sprite != null) lines.Add(indent + "sprite: " + image.sprite.name);
+		Graphic graphic = go.GetComponent<Graphic>();
+		if (graphic != null && graphic.color != Color.white) lines.Add(indent + "colour: " + graphic.color);
+		if (go.transform.localRotation != Quaternion.identity) lines.Add(indent + "facing: " + go.transform.localEulerAngles.ToString("0.#"));
+		TextMesh mesh = go.GetComponent<TextMesh>();
+		if (mesh != null) lines.Add(indent + "text: " + mesh.text);
+		Light light = go.GetComponent<Light>();
+		if (light != null) lines.Add(indent + "light: intensity " + light.intensity.ToString("0.##", CultureInfo.InvariantCulture) + ", colour " + light.color);
+		RENetworkCharacter character = go.GetComponent<RENetworkCharacter>();
+		if (character != null && character.playerRender.HeadObj.GetComponent<Renderer>().sharedMaterial?.mainTexture is Texture2D worn)
+			lines.Add(indent + "wears: " + character.playerRender.m_SkinName + (worn.width > 0 ? ", " + Pixels(worn) : ""));
+		foreach (AudioSource audio in go.GetComponents<AudioSource>())
+			lines.Add(indent + "audio: " + (audio.clip != null ? audio.clip.name : "no clip") + (audio.isPlaying ? ", playing" : ", silent")
+				+ (audio.loop ? " (loop)" : "") + ", volume " + audio.volume.ToString("0.##", CultureInfo.InvariantCulture)
+				+ (audio.lastOneShot != null ? ", last sounded " + audio.lastOneShot.name : ""));
 	}
 }

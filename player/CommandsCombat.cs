@@ -1,6 +1,7 @@
 // The fight's typed commands: another player of the match walks up to you or hits you (what its client
 // would send), what your client sent to the others, and your own bars (health, hunger, the attributes).
 using System;
+using System.Globalization;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -15,6 +16,14 @@ public static partial class Commands
 		if (peer == null) return "no player " + name + " in the match";
 		Transform me = JBRoomLogic.mInstance.localPlayer.transform;
 		Vector3 at = me.position + me.forward * 1.5f;
+		SendState(peer, at, Quaternion.LookRotation(-me.forward), peer.playerAttributes);
+		for (int i = 0; i < 500 && (peer.transform.position - at).magnitude > 0.01f; i++) Driver.Frame();
+		return name + " stands in front of you";
+	}
+
+	/// <summary>The peer's client sends his state as RENetworkCharacter writes it: place, state, attributes, flags.</summary>
+	static void SendState(RENetworkCharacter peer, Vector3 at, Quaternion facing, NetworkPlayerAttributes attributes)
+	{
 		byte flags = 0;
 		flags = ToolClass.SetBitValue(flags, 0, peer.useCopCard);
 		flags = ToolClass.SetBitValue(flags, 1, peer.useSpyCard);
@@ -22,10 +31,8 @@ public static partial class Commands
 		flags = ToolClass.SetBitValue(flags, 3, peer.showFxSprint);
 		flags = ToolClass.SetBitValue(flags, 4, peer.showFxRage);
 		flags = ToolClass.SetBitValue(flags, 5, peer.showFxRecovery);
-		PhotonStandIn.Receive(peer.photonView, at, Quaternion.LookRotation(-me.forward), peer.m_PlayerState,
-			ProtoSerialize.Serialize<NetworkPlayerAttributes>(peer.playerAttributes), flags, Quaternion.identity);
-		for (int i = 0; i < 500 && (peer.transform.position - at).magnitude > 0.01f; i++) Driver.Frame();
-		return name + " stands in front of you";
+		PhotonStandIn.Receive(peer.photonView, at, facing, peer.m_PlayerState,
+			ProtoSerialize.Serialize<NetworkPlayerAttributes>(attributes), flags, Quaternion.identity);
 	}
 
 	/// <summary>strike NAME DAMAGE: that player hits you for DAMAGE (before your defense): its client sends
@@ -48,15 +55,25 @@ public static partial class Commands
 
 	static int s_RpcsShown;
 
-	/// <summary>sent: the RPCs your client addressed to another player since the last `sent` (a hit shows its damage).</summary>
+	/// <summary>sent: the RPCs your client sent since the last `sent` that reached another player (to one by name, to All,
+	/// Others or a master who is another player), with their plain arguments; a hit shows its damage and attacker id.</summary>
 	static string Sent()
 	{
 		var rpcs = PhotonStandIn.Rpcs;
 		if (s_RpcsShown > rpcs.Count) s_RpcsShown = 0;
-		var lines = rpcs.Skip(s_RpcsShown).Where(r => PhotonNetwork.otherPlayers.Any(p => p.name == r.target)).Select(r => r.method + " to " + r.target
-			+ (r.method == "OnDamageToPlayer" ? ": damage " + ProtoSerialize.Deserialize<JBDamageEventArgs>((byte[])r.args[0]).damage : "")).ToList();
+		var lines = rpcs.Skip(s_RpcsShown).Where(r => r.toOthers).Select(r => r.method + " to " + r.target + Arguments(r.method, r.args)).ToList();
 		s_RpcsShown = rpcs.Count;
 		return lines.Count == 0 ? "nothing sent to the other players" : string.Join("\n", lines);
+	}
+
+	static string Arguments(string method, object[] args)
+	{
+		if (method == "OnDamageToPlayer")
+		{
+			JBDamageEventArgs hit = ProtoSerialize.Deserialize<JBDamageEventArgs>((byte[])args[0]);
+			return ": damage " + hit.damage + ", attacker " + hit.id;
+		}
+		return args.Length == 0 ? "" : ": " + string.Join(", ", args.Select(a => a is byte[] b ? b.Length + " bytes" : a is string s ? "\"" + s + "\"" : Convert.ToString(a, CultureInfo.InvariantCulture)));
 	}
 
 	/// <summary>status: your character's bars and attributes, as the HUD shows them.</summary>

@@ -10,17 +10,22 @@ using UnityEngine.UI;
 
 public static partial class Commands
 {
-	/// <summary>room NAME PLAYERS MAX [closed] [CREATOR]: another player's room appears on the server.</summary>
+	/// <summary>room NAME PLAYERS MAX [closed] [playing] [CREATOR]: another player's room appears on the server. In a
+	/// playing room the match is already in play, and its first player is the room's master.</summary>
 	static string ListRoom(string arg)
 	{
 		string[] w = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length < 3) return "usage: room NAME PLAYERS MAX [closed] [CREATOR]";
+		if (w.Length < 3) return "usage: room NAME PLAYERS MAX [closed] [playing] [CREATOR]";
 		int next = 3;
 		bool open = !(w.Length > next && w[next] == "closed");
 		if (!open) next++;
+		bool playing = w.Length > next && w[next] == "playing";
+		if (playing) next++;
 		string creator = w.Length > next ? w[next] : "Player2";
-		PhotonStandIn.ListRoom(w[0], int.Parse(w[1]), int.Parse(w[2]), open, new Hashtable { { "creator", creator } });
-		return "listed room " + w[0] + " " + w[1] + "/" + w[2] + (open ? "" : " closed") + " by " + creator;
+		PhotonStandIn.ListRoom(w[0], int.Parse(w[1]), int.Parse(w[2]), open, new Hashtable { { "creator", creator } }, playing);
+		if (playing) s_PlayingRooms.Add(w[0]);
+		else s_PlayingRooms.Remove(w[0]);
+		return "listed room " + w[0] + " " + w[1] + "/" + w[2] + (open ? "" : " closed") + (playing ? " playing" : "") + " by " + creator;
 	}
 
 	/// <summary>The rows of the lobby's room list as shown: name, creator, players, closed, chosen.</summary>

@@ -22,19 +22,25 @@ public static partial class Scenes
 	/// <summary>
 	/// Lets the home start as the phone does while the user looks at it: frames run, in real time so that the
 	/// privacy-version request can answer (offline it fails at once), until a canvas besides the background shows;
-	/// at the latest the home's own 10 s fallback starts it. Does nothing outside the home or once it has started.
+	/// at the latest the home's own 10 s fallback starts it; then one more frame, in which what the shown canvas holds
+	/// starts (a follow button already rewarded hides). Does nothing outside the home or once it has started.
 	/// </summary>
 	public static void WaitForHomeStart()
 	{
 		UIHomeDirector home = UIHomeDirector.mInstance;
+		if (home == null || home == s_StartedHome) return;
 		float giveUp = Time.time + 11f;
-		while (home != null && UIHomeDirector.mInstance == home && Time.time < giveUp
+		while (UIHomeDirector.mInstance == home && Time.time < giveUp
 			&& Array.TrueForAll(home.allCanvas, c => !c.activeSelf || c.name == SubCanvasTags.homeBGCanvas))
 		{
 			Thread.Sleep(1);
 			Driver.Frame();
 		}
+		s_StartedHome = home;
+		Driver.Frame();
 	}
+
+	static UIHomeDirector s_StartedHome;
 
 	static void BuildHome()
 	{

@@ -25,7 +25,11 @@ public static partial class Scenes
 		audioManager.baseBtn = Resources.Load<AudioClip>("Audio/baseBtn");
 		GameObject sound = new GameObject("LobbySoundDirector");
 		sound.AddComponent<UILobbyMusicManager>();
-		Add<AudioSource>("lobbySound", sound.transform);
+		// The lobby's music plays on awake, looping; UILobbyMusicManager sets its volume.
+		AudioSource music = Add<AudioSource>("lobbySound", sound.transform);
+		music.clip = Resources.Load<AudioClip>("Audio/lobbySound");
+		music.loop = true;
+		music.Play();
 
 		UINewLobbyDirector lobby = new GameObject("UINewLobbyDirector").AddComponent<UINewLobbyDirector>();
 

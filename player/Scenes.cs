@@ -14,5 +14,6 @@ public static partial class Scenes
 		RegisterMatch();
 		RegisterAnimals();
 		RegisterConnection();
+		Commands.ListenAsPeers();
 	}
 }

@@ -24,8 +24,8 @@ public class BagTests
 			"click Canvas(CreateRoom)/Button(Create)");
 		Driver.Run(3f);
 		Do("click Canvas(Game)/Button(Bag)", "click Toggle(Goods)", "click WarehouseGrid/ItemPrefab(Clone)",
-			"click GeneralTip/Button(General)", "click Bag/Button(Close)", "peer Bob");
-		PhotonView bob = GameObject.FindGameObjectsWithTag("NetworkPlayer").Select(p => p.GetComponent<PhotonView>()).Single(v => !v.isMine);
+			"click GeneralTip/Button(General)", "click Bag/Button(Close)", "peer Bob", "peer Carol");
+		PhotonView bob = GameObject.FindGameObjectsWithTag("NetworkPlayer").Select(p => p.GetComponent<PhotonView>()).Single(v => v.owner?.name == "Bob");
 		NetworkPlayerAttributes attributes = new NetworkPlayerAttributes(100, "Skin_1", string.Empty, string.Empty) { name = "Bob", inited = true };
 		PhotonStandIn.Receive(bob, bob.transform.position, Quaternion.identity, ObveVo.REPlayerState.Idle,
 			ProtoSerialize.Serialize<NetworkPlayerAttributes>(attributes), (byte)1, Quaternion.identity);

@@ -16,7 +16,7 @@ public class CombatTests
 		UserdataController.AddWarehouseItemNum("Spy Card", 1);
 		EnterMatch();
 		Do("click Canvas(Game)/Button(Bag)", "click Toggle(Goods)", "click WarehouseGrid/ItemPrefab(Clone)",
-			"click GeneralTip/Button(General)", "click Bag/Button(Close)", "peer Bob");
+			"click GeneralTip/Button(General)", "click Bag/Button(Close)", "peer Bob", "peer Carol");
 		Bob.useCopCard = true; // what Bob's client's updates carry once he used his card
 		Do("wait 2", "click Tip/Button(OK)");
 		Assert.Equal(PunTeams.Team.spy, Me.playerAttributes.team);
@@ -24,7 +24,7 @@ public class CombatTests
 
 	static RENetworkCharacter Bob
 	{
-		get { return GameObject.FindGameObjectsWithTag("NetworkPlayer").Select(p => p.GetComponent<RENetworkCharacter>()).Single(c => !c.photonView.isMine); }
+		get { return GameObject.FindGameObjectsWithTag("NetworkPlayer").Select(p => p.GetComponent<RENetworkCharacter>()).Single(c => c.photonView.owner?.name == "Bob"); }
 	}
 
 	/// <summary>The damage each hit sent to Bob carries (JBRPC's RPC to his client).</summary>

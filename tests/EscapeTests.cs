@@ -7,20 +7,21 @@ using static MatchTests;
 /// <summary>Spy tasks, voting, door handles, the secret passage and the escape by boat (jobs G11–G14).</summary>
 public class EscapeTests
 {
-	/// <summary>What NAME's client sends of its player, as RENetworkCharacter writes it: its team and the cards
-	/// it used (bit 1 cop, bit 2 spy).</summary>
-	static void State(string name, PunTeams.Team team, byte cards = 0)
+	/// <summary>What NAME's client sends of its player before the round, as RENetworkCharacter writes it: no team
+	/// yet, and the cards it used (bit 1 cop, bit 2 spy).</summary>
+	static void Cards(string name, byte cards)
 	{
 		PhotonView peer = GameObject.FindGameObjectsWithTag("NetworkPlayer").Select(p => p.GetComponent<PhotonView>())
 			.First(v => !v.isMine && v.owner.name == name);
-		NetworkPlayerAttributes attributes = GameDataKit.GetPlayerAttributes(team);
+		NetworkPlayerAttributes attributes = GameDataKit.GetPlayerAttributes(PunTeams.Team.none);
 		attributes.name = name;
 		PhotonStandIn.Receive(peer, peer.transform.position, Quaternion.identity, ObveVo.REPlayerState.Idle,
 			ProtoSerialize.Serialize<NetworkPlayerAttributes>(attributes), cards, Quaternion.identity);
 	}
 
 	/// <summary>Tester enters, Bob (who used a Cop Card) and Carol join, and the master starts the round: Tester
-	/// is a robber and Carol the spy, or, with a Spy Card used from Tester's bag, Tester the spy and Carol a robber.</summary>
+	/// is a robber and Carol the spy, or, with a Spy Card used from Tester's bag, Tester the spy and Carol a robber.
+	/// Bob's and Carol's clients take the roles the master sends them.</summary>
 	static void EnterWithBobAndCarol(bool spyCard = false)
 	{
 		TestGame.Fresh();
@@ -30,12 +31,9 @@ public class EscapeTests
 		if (spyCard) Do("click Canvas(Game)/Button(Bag)", "click Toggle(Goods)", "click WarehouseGrid/ItemPrefab(Clone)",
 			"click GeneralTip/Button(General)", "click Bag/Button(Close)");
 		Do("peer Bob", "peer Carol");
-		State("Bob", PunTeams.Team.none, 1);
-		if (!spyCard) State("Carol", PunTeams.Team.none, 2);
-		Driver.Run(2f);
-		State("Bob", PunTeams.Team.cop);
-		State("Carol", spyCard ? PunTeams.Team.robber : PunTeams.Team.spy);
-		Driver.Run(2.1f); // the team lists are rebuilt every 2 s
+		Cards("Bob", 1);
+		if (!spyCard) Cards("Carol", 2);
+		Driver.Run(4.1f); // the team lists are rebuilt every 2 s
 		Do("click Tip/Button(OK)");
 		Assert.Equal(spyCard ? PunTeams.Team.spy : PunTeams.Team.robber, Me.playerAttributes.team);
 	}
@@ -93,7 +91,7 @@ public class EscapeTests
 	[Fact]
 	public void ATaskLeftUndoneExposesTheSpyAndEndsTheVotes()
 	{
-		EnterWithBobAndCarol(spyCard: true);
+		EnterWithBobAndCarol();
 		Info.canVote = true;
 		Wait(310f);
 		string[] left = TextOf("Task/Text(TaskTime)").Split(':'); // the task's clock, mm:ss
@@ -103,11 +101,11 @@ public class EscapeTests
 
 		Assert.False(Shown("Task"));
 		Assert.Equal("00:00", TextOf("Task/Text(TaskTime)"));
-		Assert.Contains("The spy failed his task and is exposed: Tester!", TextOf("Text(SystemMsg)"));
+		Assert.Contains("The spy failed his task and is exposed: Carol!", TextOf("Text(SystemMsg)"));
 		Assert.True(Info.spyHasExposed);
 		Assert.False(Info.canVote || Shown("Button(SeekVote)"));
 		Driver.Run(2.1f); // the team lists are rebuilt every 2 s: the exposed spy is no suspect
-		Assert.Equal(new[] { "Carol" }, JBLocalGlobalInfo.mInstance.robberNamelist);
+		Assert.Equal(new[] { "Tester" }, JBLocalGlobalInfo.mInstance.robberNamelist);
 		Assert.Empty(Driver.Errors);
 	}
 
@@ -122,8 +120,7 @@ public class EscapeTests
 		Assert.Equal("Tester,Carol", string.Join(",", Commands.Find("VoteGrid").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text)));
 		Do("pick VoteGrid 2");
 		Assert.False(Shown("Vote"));
-		JBRPC.mInstance.OnSubmitVoteIndex("Carol"); // Bob's vote, as it reaches the master
-		JBRPC.mInstance.OnSubmitVoteIndex("Tester"); // Carol's
+		Do("vote Bob Carol", "vote Carol Tester");
 		Driver.Run(29f);
 		Assert.False(Shown("Tip"));
 		Driver.Run(1.1f);
@@ -135,8 +132,7 @@ public class EscapeTests
 		JBRPC.mInstance.OnRequestSeekVote("Bob"); // Bob asks, and his request reaches the master
 		Assert.Equal("Bob asks to seek the spy. Who is the spy?", TextOf("Vote/Text(Title)"));
 		Assert.False(Info.canVote);
-		Do("pick VoteGrid 1");
-		JBRPC.mInstance.OnSubmitVoteIndex("Tester");
+		Do("pick VoteGrid 1", "vote Carol Tester");
 		Driver.Run(30.1f);
 		Assert.Equal("Tester^1", LastRpc("OnNotificationVoteResultToAll"));
 		Assert.Equal("Tester was voted out, but Tester is not the spy.", TextOf("Tip/Text(Tip)"));

@@ -158,10 +158,12 @@ public class LobbyTests
 		Scenes.RegisterAll();
 		Driver.LoadScene("UINewLobby");
 		Driver.Run(0.1f);
-		Assert.Equal(0f, GameObject.Find("LobbySoundDirector/lobbySound").GetComponent<AudioSource>().volume);
+		AudioSource music = GameObject.Find("LobbySoundDirector/lobbySound").GetComponent<AudioSource>();
+		Assert.True(music.isPlaying && music.loop);
+		Assert.Equal(0f, music.volume);
 		Assert.Equal(1f, GameObject.Find("UIAudioManager").GetComponent<AudioSource>().volume);
 
-		PhotonStandIn.SetPing(250);
+		Do("ping 250");
 		Do("wait 3");
 		Assert.Equal(0.5f, Get<Image>("Canvas(Lobby)/Image(Signal)").fillAmount);
 		Assert.False(Commands.Find("Canvas(Lobby)/Text(Waiting)").activeSelf);

@@ -19,7 +19,7 @@ public class MatchTests
 		Driver.Run(0.5f);
 	}
 
-	/// <summary>Tester uses a Cop Card from the bag's warehouse, then Bob joins and the master starts the match.</summary>
+	/// <summary>Tester uses a Cop Card from the bag's warehouse, then Bob and Carol join and the master starts the match.</summary>
 	internal static void EnterAsCopWithBob()
 	{
 		TestGame.Fresh();
@@ -27,7 +27,7 @@ public class MatchTests
 		UserdataController.AddWarehouseItemNum("Cop Card", 1);
 		EnterMatch();
 		Do("click Canvas(Game)/Button(Bag)", "click Toggle(Goods)", "click WarehouseGrid/ItemPrefab(Clone)",
-			"click GeneralTip/Button(General)", "click Bag/Button(Close)", "peer Bob");
+			"click GeneralTip/Button(General)", "click Bag/Button(Close)", "peer Bob", "peer Carol");
 		Driver.Run(2f);
 	}
 
@@ -76,13 +76,13 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void TheMastersStartMakesTheCardUserCopAndThePeerSpy()
+	public void TheMastersStartMakesTheCardUserCopAndAPeerSpy()
 	{
 		EnterAsCopWithBob();
 
 		Assert.True(Info.isPlaying);
 		Assert.Equal(PunTeams.Team.cop, Me.playerAttributes.team);
-		Assert.Equal("Cop Card activate successfully!\nYou are the cop this round. And Bob is the spy. He will help you to guard the robbers. Please protect him from attack!", TextOf("Tip/Text(Tip)"));
+		Assert.Equal("Cop Card activate successfully!\nYou are the cop this round. And Carol is the spy. He will help you to guard the robbers. Please protect him from attack!", TextOf("Tip/Text(Tip)"));
 		Assert.Equal(ToolClass.ColorString("Cop", GameDataKit.copColor), TextOf("Text(Role)"));
 		Assert.False(Shown("Button(CopSpyCard)"));
 		Assert.Equal(GameDataKit.copBornPos.x, Me.transform.position.x);
@@ -98,10 +98,11 @@ public class MatchTests
 	public void APlayerJoiningAMatchInPlayIsARobberWithKnifeAndArmor()
 	{
 		TestGame.Fresh();
-		EnterMatch();
-		Info.isPlaying = true; // what the master's global info says to a player joining late
-
-		Driver.Frame();
+		Scenes.RegisterAll();
+		Driver.LoadScene("UINewLobby");
+		Do("wait 1.1", "room yard 2 10 playing", "wait 1.1", "choose yard", "click Canvas(RoomList)/ButtonSet/Button(JoinRoom)", "wait 3");
+		Assert.Equal(JBNetworkKit.gameSceneName, Driver.CurrentScene);
+		Assert.True(Info.isPlaying && !PhotonNetwork.isMasterClient); // the master's global info has arrived
 		Assert.Equal(PunTeams.Team.robber, Me.playerAttributes.team);
 		Assert.Contains(GameDataKit.bornPos, p => p.x == Me.transform.position.x && p.z == Me.transform.position.z);
 		Assert.True(UserdataController.GetHandbookEnabled("Knife") && UserdataController.GetHandbookEnabled("Armor1"));
@@ -143,6 +144,7 @@ public class MatchTests
 	public void TheLastPlayerLeftInTheRoomEndsTheMatch()
 	{
 		EnterAsCopWithBob();
+		Do("leave Carol");
 		Assert.Equal("Bob left the room", Commands.Execute("leave Bob"));
 		Driver.Run(4f);
 
@@ -158,10 +160,7 @@ public class MatchTests
 		EnterAsCopWithBob();
 		UIMessageManager messages = UIMessageManager.mInstance;
 		messages.AddOneSystemMessage("Bob is dead.");
-		messages.AddOneChatMessage("Bob^Hello^All");
-		messages.AddOneChatMessage("Tester^Hi^All");
-		messages.AddOneChatMessage("Bob^Watch the gate^Cop");
-		messages.AddOneChatMessage("Bob^Psst^Spy");
+		Do("say Bob Hello", "say Tester Hi", "say Bob Watch the gate Cop", "say Bob Psst Spy");
 		Driver.Run(1f);
 		Assert.Equal("Bob is dead.", TextOf("Text(SystemMsg)"));
 		Assert.Equal("Bob :Hello\nYou :Hi\n" + ToolClass.ColorString("Spy to You :Watch the gate", "#EE00EE"), TextOf("Text(ChatMsg)"));
@@ -175,7 +174,7 @@ public class MatchTests
 		for (int i = 1; i <= 7; i++)
 		{
 			messages.AddOneSystemMessage("S" + i);
-			messages.AddOneChatMessage("Bob^C" + i + "^All");
+			Do("say Bob C" + i);
 		}
 		Driver.Run(3f);
 		Assert.Equal("S4\nS5\nS6\nS7", TextOf("Text(SystemMsg)"));
@@ -190,9 +189,9 @@ public class MatchTests
 		Do("click Canvas(Game)/Button(Pause)");
 		Driver.Run(2.5f);
 		Assert.Equal("ROOM1", TextOf("Text(RoomName)"));
-		Assert.Equal("2/ 10", TextOf("Text(PlayerNum)"));
+		Assert.Equal("3/ 10", TextOf("Text(PlayerNum)"));
 		Assert.Equal("Tester", TextOf("Text(Cop)"));
-		Assert.Equal("Bob\n", TextOf("Text(Robbers)"));
+		Assert.Equal("Bob\nCarol\n", TextOf("Text(Robbers)")); // the spy hides among the robbers
 		Assert.False(Shown("Text(Spy)"));
 
 		Do("click Toggle(Setting)", "toggle Toggle(Sound) off", "toggle Toggle(Music) off");

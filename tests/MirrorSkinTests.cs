@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -84,12 +85,12 @@ public class MirrorSkinTests
 	{
 		TestGame.Fresh();
 		EnterMatch();
-		Do("peer Bob");
-		BobWears("Custom Skin 1");
-		Assert.Empty(JBLocalGlobalInfo.mInstance.networkPlayerList);
-
 		Texture2D red = RedSkin();
-		BobAnswers(red);
+		string png = Path.Combine(Path.GetTempPath(), "mirror-skin-test.png");
+		File.WriteAllBytes(png, red.EncodeToPNG());
+		Do("peer Bob " + png, "wait 0.1"); // he joins in his custom skin: asked for it, his client answers
+		Assert.Single(PhotonStandIn.Rpcs, r => r.method == "ReceiveSkinRequest" && r.target == "Bob");
+		Assert.Empty(JBLocalGlobalInfo.mInstance.networkPlayerList);
 		Assert.Equal(string.Empty, Bob.playerRender.m_SkinName); // waiting for it
 		Driver.Run(3f);
 		Assert.Equal(2, JBLocalGlobalInfo.mInstance.networkPlayerList.Count);

@@ -1,6 +1,7 @@
 // Stand-in for the ad network's SDK (not rebuilt: there is no ad server here). No ad is ever
-// available; only a test's own call (MakeRewardedVideoAvailable) makes one rewarded video available,
-// and showing it then plays to the end and reports completion.
+// available of itself; only its own call (MakeRewardedVideoAvailable, from a test or the player's `ad`
+// command, as the ad server would fill one) makes one rewarded video available, and showing it then
+// plays to the end and reports completion. It sells nothing: billing is the IAP stand-in's.
 using System;
 
 public static class AdNetwork
@@ -11,7 +12,7 @@ public static class AdNetwork
 
 	public static bool bannerShown { get; private set; }
 
-	/// <summary>Test-only hook: one rewarded video becomes available. The player never calls it.</summary>
+	/// <summary>The stand-in's own call: one rewarded video becomes available.</summary>
 	public static void MakeRewardedVideoAvailable() { s_RewardedVideos++; }
 
 	public static void FetchRewardedVideo() { }

@@ -29,7 +29,7 @@ public static class PhotonNetwork
 	static readonly List<(int frame, Action act)> s_Later = new List<(int, Action)>();
 	static float s_NextSend;
 	internal static int ping;
-	internal static readonly List<(string method, string target, object[] args)> s_Rpcs = new List<(string, string, object[])>();
+	internal static readonly List<(string method, string target, object[] args, bool toOthers)> s_Rpcs = new List<(string, string, object[], bool)>();
 
 	public static bool autoJoinLobby;
 	public static bool automaticallySyncScene;
@@ -81,7 +81,8 @@ public static class PhotonNetwork
 	public static bool insideLobby { get { return s_State == ClientState.JoinedLobby; } }
 	public static bool inRoom { get { return s_State == ClientState.Joined; } }
 	public static Room room { get { return inRoom ? s_Room : null; } }
-	public static bool isMasterClient { get { return inRoom; } }
+	/// <summary>The local client, unless the room was listed with its first player as master and he is still in it.</summary>
+	public static bool isMasterClient { get { return inRoom && s_Room.master == null; } }
 	public static CloudRegionCode CloudRegion { get; private set; }
 	public static double time { get { return Time.time; } }
 	public static int GetPing() { return ping; }
@@ -326,6 +327,7 @@ public static class PhotonNetwork
 		if (peer == null) { Debug.LogWarning("RemovePeer: no peer named " + name + " in the room."); return false; }
 		DestroyInstantiated(v => v.ownerId == peer.ID);
 		s_Room.Remove(peer);
+		if (s_Room.master == peer) s_Room.master = null;
 		Send("OnPhotonPlayerDisconnected", peer);
 		return true;
 	}
@@ -333,10 +335,13 @@ public static class PhotonNetwork
 	internal static PhotonPlayer FindPlayer(int id) { return inRoom ? s_Room.players.Find(p => p.ID == id) : null; }
 
 	// RPCs and serialization ----------------------------------------------------------------------------
-	internal static void RPC(PhotonView view, string methodName, string target, bool toLocal, object[] args)
+	/// <summary>Records the RPC with whether it reaches another player, tells the stand-in's listeners which peers it
+	/// reaches (PhotonStandIn.RpcToPeer), and runs it here when it is meant for the local client too.</summary>
+	internal static void RPC(PhotonView view, string methodName, string target, bool toLocal, PhotonPlayer[] peers, object[] args)
 	{
 		if (!inRoom) { Debug.LogWarning("RPCs can only be sent in rooms. Call of \"" + methodName + "\" gets executed locally only, if at all."); return; }
-		s_Rpcs.Add((methodName, target, args));
+		s_Rpcs.Add((methodName, target, args, peers.Length > 0));
+		foreach (PhotonPlayer peer in peers) PhotonStandIn.Reached(peer, methodName, args);
 		if (toLocal) view.ExecuteRpc(methodName, args, new PhotonMessageInfo(s_Player, time, view));
 	}
 

@@ -10,8 +10,9 @@ using UnityEngine;
 public static class PhotonStandIn
 {
 	/// <summary>Lists a room of other players (playerCount passive peers, "Player2", "Player3", …) on the server;
-	/// lobbyProperties are its custom properties, all shown in the lobby's list. Replaces a listed room of that name.</summary>
-	public static void ListRoom(string name, int playerCount, int maxPlayers, bool open, Hashtable lobbyProperties = null)
+	/// lobbyProperties are its custom properties, all shown in the lobby's list. Replaces a listed room of that name.
+	/// With firstIsMaster, its first player is the room's master (otherwise the local client is, once in it).</summary>
+	public static void ListRoom(string name, int playerCount, int maxPlayers, bool open, Hashtable lobbyProperties = null, bool firstIsMaster = false)
 	{
 		var options = new RoomOptions { MaxPlayers = (byte)maxPlayers, IsOpen = open, CustomRoomProperties = lobbyProperties };
 		if (lobbyProperties != null)
@@ -22,6 +23,7 @@ public static class PhotonStandIn
 		}
 		var room = new Room(name, options);
 		for (int i = 0; i < playerCount; i++) { int id = room.NextActorId(); room.Add(new PhotonPlayer(id, "Player" + id, false)); }
+		if (firstIsMaster && playerCount > 0) room.master = room.players[0];
 		PhotonNetwork.ListRoom(room);
 	}
 
@@ -46,8 +48,14 @@ public static class PhotonStandIn
 	public static object[] Sent(PhotonView view) { return view.lastSent; }
 
 	/// <summary>The RPCs this client sent in its room, oldest first: method, target (All, MasterClient, … or the
-	/// player's name) and arguments; those to other players are sent but not delivered, as they are not here.</summary>
-	public static IReadOnlyList<(string method, string target, object[] args)> Rpcs { get { return PhotonNetwork.s_Rpcs; } }
+	/// player's name), arguments and whether it reached another player; those to other players are sent but not
+	/// delivered, as they are not here.</summary>
+	public static IReadOnlyList<(string method, string target, object[] args, bool toOthers)> Rpcs { get { return PhotonNetwork.s_Rpcs; } }
+
+	/// <summary>Raised for each peer an RPC of this client reaches (the peer, the method, its arguments), so that
+	/// what his client does with it can be played back here.</summary>
+	public static event System.Action<PhotonPlayer, string, object[]> RpcToPeer;
+	internal static void Reached(PhotonPlayer peer, string methodName, object[] args) { RpcToPeer?.Invoke(peer, methodName, args); }
 
 	/// <summary>Delivers an update from the view's owner: its observed scripts read the values (OnPhotonSerializeView, isWriting false).</summary>
 	public static void Receive(PhotonView view, params object[] values)

@@ -50,12 +50,15 @@ public class PhotonView : Photon.MonoBehaviour
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		bool toLocal = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
-		PhotonNetwork.RPC(this, methodName, target.ToString(), toLocal, parameters);
+		PhotonPlayer[] peers = target != PhotonTargets.MasterClient ? PhotonNetwork.otherPlayers
+			: PhotonNetwork.isMasterClient ? new PhotonPlayer[0] : new[] { PhotonNetwork.room.master };
+		PhotonNetwork.RPC(this, methodName, target.ToString(), toLocal, peers, parameters);
 	}
 
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
-		PhotonNetwork.RPC(this, methodName, targetPlayer?.name, targetPlayer != null && targetPlayer.isLocal, parameters);
+		bool toLocal = targetPlayer != null && targetPlayer.isLocal;
+		PhotonNetwork.RPC(this, methodName, targetPlayer?.name, toLocal, targetPlayer == null || toLocal ? new PhotonPlayer[0] : new[] { targetPlayer }, parameters);
 	}
 
 	/// <summary>Calls the [PunRPC] methods of that name on this object's scripts, with the info last when the method takes it.</summary>

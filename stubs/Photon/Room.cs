@@ -52,6 +52,8 @@ public class Room : RoomInfo
 {
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal readonly string[] propertiesListedInLobby;
+	/// <summary>The peer who is the room's master; null when it is the local client.</summary>
+	internal PhotonPlayer master;
 
 	internal Room(string name, RoomOptions options)
 	{

@@ -15,7 +15,8 @@ namespace UnityEngine
 		public float maxDistance = 500f;
 		[System.NonSerialized] bool m_Playing;
 
-		public bool isPlaying { get { return m_Playing && clip != null; } }
+		/// <summary>Only while its object is active and it is enabled, as a disabled source is silent.</summary>
+		public bool isPlaying { get { return m_Playing && clip != null && isActiveAndEnabled; } }
 		/// <summary>Stand-in's own (not Unity API): the clip the last PlayOneShot was given, so tests can see what sounded.</summary>
 		[field: System.NonSerialized] public AudioClip lastOneShot { get; private set; }
 
