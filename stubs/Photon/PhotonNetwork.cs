@@ -1,6 +1,7 @@
 // Stand-in for Photon PUN's PhotonNetwork (the game's Photon server is not rebuilt here): one client in
 // one process. Connecting, room operations and leaving answer on a later frame (the driver's end of
-// frame), rooms live in memory, the local client is the master of the room it is in, and the callbacks
+// frame), rooms live in memory, the local client is the master of the room it is in (unless the room was
+// listed with its first player as master, while he stays), and the callbacks
 // (OnJoinedLobby, OnJoinedRoom, …) go to every MonoBehaviour of the active scene objects. Other players
 // are passive peers that PhotonStandIn's own calls add.
 using System;

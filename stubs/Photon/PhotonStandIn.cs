@@ -1,7 +1,8 @@
 // The Photon PUN stand-in's own calls (not Photon API; the game's Photon server is not rebuilt here):
 // what the other players would do. The player's typed commands and the tests use them to list rooms of
 // other players, let passive peers join or leave the current room, instantiate a peer's objects (not
-// mine), set the ping, read the RPCs sent, and read or feed what OnPhotonSerializeView writes or reads.
+// mine), set the ping, read the RPCs sent and hear which peers each reaches, and read or feed what
+// OnPhotonSerializeView writes or reads.
 // The stand-in forgets all of it when StandIn.Driver.Reset() runs.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
