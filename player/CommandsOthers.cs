@@ -52,17 +52,18 @@ public static partial class Commands
 	static string Say(string arg)
 	{
 		List<string> w = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
-		string target = w.Count > 2 && (w[^1] == "All" || w[^1] == "Cop" || w[^1] == "Spy") ? w[^1] : "All";
-		if (w.Count > 2 && w[^1] == target) w.RemoveAt(w.Count - 1);
+		bool toTeam = w.Count > 2 && (w[^1] == "All" || w[^1] == "Cop" || w[^1] == "Spy");
+		string target = toTeam ? w[^1] : "All";
+		if (toTeam) w.RemoveAt(w.Count - 1);
 		RENetworkCharacter me = JBRoomLogic.mInstance != null ? JBRoomLogic.mInstance.localCharacter : null;
 		if (w.Count < 2 || me == null) return "usage: say NAME TEXT [All|Cop|Spy] (in a match)";
-		string message = w[0] + "^" + string.Join(" ", w.Skip(1)) + "^" + target;
+		string text = string.Join(" ", w.Skip(1)), message = w[0] + "^" + text + "^" + target;
 		if (w[0] == me.playerAttributes.name) UIMessageManager.mInstance.AddOneChatMessage(message);
 		else if (PeerCharacter(w[0]) != null)
 			PhotonStandIn.ReceiveRpc(JBRPC.mInstance.GetComponent<PhotonView>(), w[0], "OnAddOneChatMessage", ProtoSerialize.Serialize<string>(message));
 		else return "no player " + w[0] + " in the match";
 		Driver.Frame();
-		return w[0] + " says \"" + string.Join(" ", w.Skip(1)) + "\" to " + target;
+		return w[0] + " says \"" + text + "\" to " + target;
 	}
 
 	/// <summary>vote NAME SUSPECT: that player's vote reaches the master (you) as his client sends it.</summary>

@@ -33,7 +33,7 @@ public static partial class Scenes
 		while (UIHomeDirector.mInstance == home && Time.time < giveUp
 			&& Array.TrueForAll(home.allCanvas, c => !c.activeSelf || c.name == SubCanvasTags.homeBGCanvas))
 		{
-			Thread.Sleep(1);
+			Thread.Sleep((int)(Driver.Step * 1000));
 			Driver.Frame();
 		}
 		s_StartedHome = home;

@@ -51,7 +51,7 @@ public class PhotonView : Photon.MonoBehaviour
 	{
 		bool toLocal = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
 		PhotonPlayer[] peers = target != PhotonTargets.MasterClient ? PhotonNetwork.otherPlayers
-			: PhotonNetwork.isMasterClient ? new PhotonPlayer[0] : new[] { PhotonNetwork.room.master };
+			: !PhotonNetwork.inRoom || PhotonNetwork.isMasterClient ? new PhotonPlayer[0] : new[] { PhotonNetwork.room.master };
 		PhotonNetwork.RPC(this, methodName, target.ToString(), toLocal, peers, parameters);
 	}
 
