@@ -54,7 +54,7 @@ public class CombatTests
 		EnterAsCopWithBob();
 		Do("click Tip/Button(OK)", "meet Bob", "press Button(Acttact)", "release Button(Acttact)");
 		Assert.Equal(new[] { 46 }, HitsOnBob()); // the cop's 20 and the Great Sword's 26
-		Assert.Equal(Me.photonView.viewID, ProtoSerialize.Deserialize<JBDamageEventArgs>((byte[])PhotonStandIn.Rpcs.Last().args[0]).id);
+		Assert.Equal(Me.photonView.viewID, ProtoSerialize.Deserialize<JBDamageEventArgs>((byte[])PhotonStandIn.Rpcs.Last(r => r.method == "OnDamageToPlayer").args[0]).id);
 
 		Me.transform.position -= Me.transform.forward * 3f; // 4.5 m away: beyond the sword's 3.5 m
 		Do("press Button(Acttact)", "release Button(Acttact)");
