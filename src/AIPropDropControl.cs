@@ -5,6 +5,7 @@ using UnityEngine;
 public class AIPropDropControl : MonoBehaviour {
     Rigidbody mRigidbody;
     bool isUseG = true;
+    bool isPicked;
 
     // Use this for initialization
     void Start ()
@@ -31,8 +32,9 @@ public class AIPropDropControl : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.name.Contains("NetworkPlayer") && other.gameObject.GetComponent<PhotonView>().isMine)
+        if (!isPicked && other.gameObject.name.Contains("NetworkPlayer") && other.gameObject.GetComponent<PhotonView>().isMine)
         {
+            isPicked = true;
             Vector3 dir = (other.gameObject.transform.position - this.gameObject.transform.position).normalized + new Vector3(0,0.3f,0);
             mRigidbody.velocity = dir * 5;
             DropPropItemInfo itemInfo = this.gameObject.GetComponent<DropPropPrefab>().itemInfo;

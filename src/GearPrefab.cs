@@ -54,7 +54,7 @@ public class GearPrefab : MonoBehaviour
         if (data.discount != "0")
         {
             this.shopGear_discountObj.SetActive(true);
-            this.shopGear_discountT.text = (float.Parse(data.discount) * 100).ToString() + "%";
+            this.shopGear_discountT.text = (float.Parse(data.discount, System.Globalization.CultureInfo.InvariantCulture) * 100).ToString() + "%";
         }
         this.bellLogo.gameObject.SetActive(false);
         // A non-disposable item bought before is disabled here, so it can be bought again.

@@ -22,6 +22,8 @@ public class IphoneXUIAdapt : MonoBehaviour
 
     void Awake()
     {
+        // A notched screen is wider than 2:1 in landscape.
+        isNeedAdapt = (float)Screen.width / Screen.height > 2f;
         if (isNeedAdapt)
         {
             // This runs in Awake so the lists are filled before Start applies the offsets. It only

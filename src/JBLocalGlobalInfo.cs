@@ -177,7 +177,7 @@ public class JBLocalGlobalInfo : MonoBehaviour
             robberPlayerlist.Clear();
 
             robberNamelist.Clear();
-
+            IsAsignRoleSuceess = true;
 
             if (networkPlayerList.Count > 0 && networkGlobalInfo != null)
             {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -265,9 +266,8 @@ public class JBNetworkGlobalInfo : Photon.MonoBehaviour
         int maxValue = 0;
         string maxKey = string.Empty;
 
-        // Counts the seeded candidates, not the votes cast, so any candidate list that has been
-        // seeded passes.
-        if (statVotesDic.Count * 2 >= JBLocalGlobalInfo.mInstance.robberNamelist.Count)
+        // A result needs votes cast from at least half as many players as there are candidates.
+        if (statVotesDic.Values.Sum() * 2 >= JBLocalGlobalInfo.mInstance.robberNamelist.Count)
         {
 
             foreach (var kv in statVotesDic)
@@ -301,6 +301,7 @@ public class JBNetworkGlobalInfo : Photon.MonoBehaviour
 
         JBRPC.mInstance.NotificationVoteResultToAll(maxKey);
 
+        statVotesDic.Clear();
         canVote = false;//forbid arbitrate again.
     }
 

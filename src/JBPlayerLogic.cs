@@ -93,9 +93,9 @@ public class JBPlayerLogic : MonoBehaviour
 
 		if(isAutoMove)
 		{
-			// Auto-move ends as soon as the character is grounded. Movement for that frame is
-			// still applied, but with a zeroed vector.
-			if(mCharacterMotorCS.grounded)
+			// Auto-move ends once the character is grounded after its first pushed frame. Movement
+			// for that frame is still applied, but with a zeroed vector.
+			if(mCharacterMotorCS.grounded && AutoMoveTimer > 0f)
 			{
 				isAutoMove = false;
 				AutoMoveTimer = 0;
@@ -144,6 +144,11 @@ public class JBPlayerLogic : MonoBehaviour
 		
 	void OnAnimationFinished(AnimatorType type)
 	{
+		// Another player's clips end here too; his own client eats and shoots for him.
+		if(!networkCharacter.photonView.isMine)
+		{
+			return;
+		}
 		string curWeaponTag = UserdataController.GetCurWeaponTag();
 		switch(type)
 		{
@@ -671,6 +676,13 @@ public class JBPlayerLogic : MonoBehaviour
 		initialSpeed = networkCharacter.playerAttributes.speed;
 		initialDefense = networkCharacter.playerAttributes.defense;
 		initialHunger = networkCharacter.playerAttributes.hunger;
+		// Potions still running keep their bonuses on the fresh attributes, so their ends take
+		// back what they gave.
+		if(isRageActive)
+		{
+			networkCharacter.playerAttributes.defense += (byte)rageDefenseDeltaValue;
+		}
+		AttributesAddition();
 	}
 
 	public void OnAllocatePlayerRole(object sender, System.EventArgs e)
@@ -814,9 +826,8 @@ public class JBPlayerLogic : MonoBehaviour
 			networkCharacter.playerAttributes.speed = 25;
 		}
 
-		// Hunger recalculation would otherwise erase an active potion's bonus. Rage speed and
-		// defense are not re-added here, so eating during rage drops its speed bonus until rage
-		// ends.
+		// Hunger recalculation would otherwise erase an active potion's bonus. Rage defense is not
+		// rebuilt here, so it keeps its bonus.
 		if(isSprintActive)
 		{
 			networkCharacter.playerAttributes.speed += (byte)sprintDeltaValue;
@@ -825,6 +836,7 @@ public class JBPlayerLogic : MonoBehaviour
 		if(isRageActive)
 		{
 			networkCharacter.playerAttributes.damage += (byte)rageDeltaValue;
+			networkCharacter.playerAttributes.speed += (byte)rageSprintDeltaValue;
 		}
 	}
 

@@ -45,7 +45,8 @@ public class JBRPC : MonoBehaviour {
 
                 if (JBLocalGlobalInfo.mInstance.networkPlayerList.Count > 0)
                 {
-                    while (playerNeedToRefreshSkinList.Count > 0)
+                    // An entry whose player is still missing goes back to the end, for the next time.
+                    for (int n = playerNeedToRefreshSkinList.Count; n > 0; n--)
                     {
                         RefreshMirrorSkinForUpdate(playerNeedToRefreshSkinList[0]);
                         playerNeedToRefreshSkinList.Remove(playerNeedToRefreshSkinList[0]);
@@ -655,9 +656,10 @@ public class JBRPC : MonoBehaviour {
                 {
                     Material mat = SkinManager.DeserializeSkinDataToMat(skinInfo.skinData);
                     JBLocalGlobalInfo.mInstance.networkPlayerList[i].GetComponent<RENetworkCharacter>().ChangedMirrorSkinMat(mat);  
-                    break; 
+                    return; 
                 }
             }
+            playerNeedToRefreshSkinList.Add(skinInfo);
         }
         else
         {
@@ -675,9 +677,10 @@ public class JBRPC : MonoBehaviour {
                 {
                     Material mat = SkinManager.DeserializeSkinDataToMat(skinInfo.skinData);
                     JBLocalGlobalInfo.mInstance.networkPlayerList[i].GetComponent<RENetworkCharacter>().ChangedMirrorSkinMat(mat);
-                    break;
+                    return;
                 }
             }
+            playerNeedToRefreshSkinList.Add(skinInfo);
         }
     }
 

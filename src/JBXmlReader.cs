@@ -125,7 +125,7 @@ public class JBXmlReader : MonoBehaviour
 		// Hunger is not read from XML. Every team starts at 100.
 		basePlayerAttributesData.hunger = 100;
 		basePlayerAttributesData.speed = int.Parse(speed);
-		basePlayerAttributesData.distance = float.Parse(distance);
+		basePlayerAttributesData.distance = float.Parse(distance, System.Globalization.CultureInfo.InvariantCulture);
 
 		return basePlayerAttributesData;
     }
@@ -158,8 +158,8 @@ public class JBXmlReader : MonoBehaviour
             weaponData.name = wName;
             weaponData.damage = int.Parse(wAttack);
             weaponData.defense = int.Parse(wDefense);
-            weaponData.rate = float.Parse(wRate);
-            weaponData.distance = float.Parse(wDistance);
+            weaponData.rate = float.Parse(wRate, System.Globalization.CultureInfo.InvariantCulture);
+            weaponData.distance = float.Parse(wDistance, System.Globalization.CultureInfo.InvariantCulture);
             weaponData.clips = int.Parse(wClips);
             // Rank comes from the tag's second '_'-separated part. For example, a tag "sword_3"
             // gives rank 3. A tag with no '_' or a non-numeric part throws.

@@ -86,6 +86,11 @@ public class NetWorkAIControl : MonoBehaviour
         mAudioSource = GetComponent<AudioSource>();
     }
 
+    // The helper target goes with its animal.
+    void OnDestroy()
+    {
+        Destroy(target);
+    }
 
     void Update()
     {
@@ -162,6 +167,11 @@ public class NetWorkAIControl : MonoBehaviour
 
     private void AILogic()
     {
+        // A chased player who has left or been destroyed ends the chase.
+        if ((mState == AIState.Rush || mState == AIState.Attack) && mAISeeker.target == null)
+        {
+            StateChange(AIState.Idle);
+        }
         if (mState == AIState.Idle)
         {
             // 增加轮询计时

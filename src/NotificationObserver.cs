@@ -26,9 +26,11 @@ public class NotificationObserver : MonoBehaviour {
 	// 移除监听的通知.
 	void OnDestroy() {
 		foreach(var pair in this.handlers) {
-			this.center.RemoveEventHandler(pair.Key, pair.Value);
+			foreach(EventHandler handler in pair.Value.GetInvocationList()) {
+				this.center.RemoveEventHandler(pair.Key, handler);
+			}
 		}
-		if(mInstance != null) {
+		if(mInstance == this) {
 			mInstance = null;
 		}
 	}
@@ -36,10 +38,12 @@ public class NotificationObserver : MonoBehaviour {
 	// 添加监听的事件处理器.
 	public void AddEventHandler(string name, EventHandler handler) {
         center.AddEventHandler(name, handler);
-		// Only the first handler per name is remembered. Later handlers for the same name are not
-		// removed in OnDestroy.
+		// Every handler per name is remembered, so OnDestroy removes each of them.
 		if(!this.handlers.ContainsKey(name)) {
 			this.handlers.Add(name, handler);
+		}
+		else {
+			this.handlers[name] += handler;
 		}
 	}
 }

@@ -216,6 +216,7 @@ public class RENetworkCharacter : Photon.MonoBehaviour
                     {
                         // 玩家渲染初始化(Icon，装备)
                         playerRender.InitNetworkPlayer(playerAttributes.skin, playerAttributes.armor);
+                        networkPlayerCustomMeshInited = false;
                         // 武器渲染
                         itemRender.RenderItemForNetworkPlayer(playerAttributes.weapon);
                         // 同步完成
@@ -224,8 +225,8 @@ public class RENetworkCharacter : Photon.MonoBehaviour
                     // 自定义皮肤初始化
                     else
                     {
-                        // A custom skin is requested only once; the flag is cleared when the
-                        // answer is null, allowing a new request.
+                        // A custom skin is requested once per change; the flag is cleared when the
+                        // answer is applied or null, allowing a new request.
                         if (!networkPlayerCustomMeshInited)
                         {
                             // 玩家渲染初始化(装备)
@@ -348,6 +349,7 @@ public class RENetworkCharacter : Photon.MonoBehaviour
     {
         if (tex != null)
         {
+            this.networkPlayerMeshInited = true;
             playerRender.ChangeSkinByTexture(tex);
         }
         else
@@ -364,6 +366,7 @@ public class RENetworkCharacter : Photon.MonoBehaviour
             // Marks the mesh as built so Update stops reapplying the default skin over the custom
             // one.
             this.networkPlayerMeshInited = true;
+            this.networkPlayerCustomMeshInited = false;
             playerRender.ChangeSkinByMaterial(mat, playerAttributes.skin);
         }
         else

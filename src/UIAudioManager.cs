@@ -25,7 +25,7 @@ public class UIAudioManager : MonoBehaviour
 
     void OnDestroy()
     {
-        if (mInstance != null)
+        if (mInstance == this)
         {
             mInstance = null;
         }

@@ -72,7 +72,10 @@ public class UIAudios : MonoBehaviour {
 
     void OnDestroy()
     {
-        mInstance = null;
+        if (mInstance == this)
+        {
+            mInstance = null;
+        }
     }
 
 }

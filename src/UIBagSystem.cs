@@ -448,7 +448,8 @@ public class UIBagSystem : MonoBehaviour
 
     public void EquipBtnPressed()
     {
-        if (weaponScrollView.activeSelf)
+        // The selected piece's kind decides, as for upgrading; the tab shown may be the other one.
+        if (curHandBookType == "Weapon")
         {
             // Each kind of use card can be spent at most twice per round. The counters are raised
             // in CardUseBtnPressed and never lowered in this class.
@@ -477,7 +478,7 @@ public class UIBagSystem : MonoBehaviour
             }
           
         }
-        else if (armorScrollView.activeSelf)
+        else if (curHandBookType == "Armor")
         {
             if (armorCardUseTimes < 2)
             {

@@ -115,7 +115,7 @@ public class UIHomeDirector : MonoBehaviour
 		foreach (GameObject go in allCanvas) {
 			if (go != null)
 				go.SetActive (false);
-			if (go.name == UIHomeTags.SubCanvasTags.homeBGCanvas)
+			if (go != null && go.name == UIHomeTags.SubCanvasTags.homeBGCanvas)
 				go.SetActive (true);
 		}
 		// Runs as a second pass so the target stays shown even when it is listed before the
@@ -129,7 +129,7 @@ public class UIHomeDirector : MonoBehaviour
 		// The shop canvas draws its own background, so the home background is hidden again here.
 		case UIHomeTags.SubCanvasTags.shopCanvas:
 			foreach (GameObject go in allCanvas) {
-				if (go.name == UIHomeTags.SubCanvasTags.homeBGCanvas)
+				if (go != null && go.name == UIHomeTags.SubCanvasTags.homeBGCanvas)
 					go.SetActive (false);
 			}
 			UIShopDirector.mInstance.RefreshShopBagItemObjectList ();
@@ -641,13 +641,13 @@ public class UIHomeDirector : MonoBehaviour
     /// </summary>
     private void OnTipsNewPlayerPackBtnClicked()
     {
-        UserdataController.SetWarehouseItemNum("Cop Card", 1);
-        UserdataController.SetWarehouseItemNum("Spy Card", 1);
-        UserdataController.SetWarehouseItemNum("Sprint Potion", 1);
-        UserdataController.SetWarehouseItemNum("Rage Potion", 1);
-        UserdataController.SetWarehouseItemNum("Recovery Potion", 1);
-        UserdataController.SetWarehouseItemNum("Gem-Lv1", 2);
-        UserdataController.SetWarehouseItemNum("Gem-Lv2", 2);
+        UserdataController.AddWarehouseItemNum("Cop Card", 1);
+        UserdataController.AddWarehouseItemNum("Spy Card", 1);
+        UserdataController.AddWarehouseItemNum("Sprint Potion", 1);
+        UserdataController.AddWarehouseItemNum("Rage Potion", 1);
+        UserdataController.AddWarehouseItemNum("Recovery Potion", 1);
+        UserdataController.AddWarehouseItemNum("Gem-Lv1", 2);
+        UserdataController.AddWarehouseItemNum("Gem-Lv2", 2);
         UserdataController.SetFirstPlay(false);
         tips_newPlayerPackObj.SetActive(false);
     }

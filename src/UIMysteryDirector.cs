@@ -202,10 +202,10 @@ public class UIMysteryDirector : MonoBehaviour {
             switch(curGearData.tag) {
                 case MysteryShopItemTags.ArmorHandbook:
                     while (true) {
-                        // Range with int bounds excludes the upper bound, so the last list entry
-                        // is never picked; the loop skips "Armor2" and never ends if only that
-                        // name is available.
-                        armor_random = Random.Range(0, armorList.Count - 1);
+                        // Range with int bounds excludes the upper bound, so Count lets the last
+                        // entry be picked; the loop skips "Armor2" and never ends if only that name
+                        // is available.
+                        armor_random = Random.Range(0, armorList.Count);
                         if(armorList[armor_random].name == "Armor2") continue;
                         else break;
                     }
@@ -215,7 +215,7 @@ public class UIMysteryDirector : MonoBehaviour {
                 case MysteryShopItemTags.WeaponHandbook:
                     while (true) {
                         // Same draw for weapons, skipping "Sword2".
-                        weapon_random = Random.Range(0, weaponList.Count - 1);
+                        weapon_random = Random.Range(0, weaponList.Count);
                         if(weaponList[weapon_random].name == "Sword2") continue;
                         else break;
                     }

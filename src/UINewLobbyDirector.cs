@@ -523,7 +523,7 @@ public class UINewLobbyDirector : MonoBehaviour
 
 			// If no room result arrives within 20 seconds the connection is dropped and the
 			// loading dialog hidden.
-			StartCoroutine(RoomExcuteTimeOut());
+			StartCoroutine("RoomExcuteTimeOut");
 		}
 	}
 
@@ -536,8 +536,7 @@ public class UINewLobbyDirector : MonoBehaviour
 
 	public void StopRoomExcuteTimeOut()
 	{
-		// Stops by name; the coroutines are started from the IEnumerator, so whether this reaches
-		// them depends on Unity's coroutine matching.
+		// Stops by name, as the coroutines are started by name.
 		StopCoroutine("RoomExcuteTimeOut");
 	}
 
@@ -566,14 +565,14 @@ public class UINewLobbyDirector : MonoBehaviour
 					{
 						ShowLoadingDialog();
 						JBNetworkKit.mInstance.JoinRoom(mCurrentSelectRoomName);
-						StartCoroutine(RoomExcuteTimeOut());
+						StartCoroutine("RoomExcuteTimeOut");
 					}
 				}
 				else
 				{
 					ShowLoadingDialog();
 					JBNetworkKit.mInstance.JoinRoom(mCurrentSelectRoomName);
-					StartCoroutine(RoomExcuteTimeOut());
+					StartCoroutine("RoomExcuteTimeOut");
 				}
 			}
 		}
@@ -588,7 +587,7 @@ public class UINewLobbyDirector : MonoBehaviour
 
 			ShowLoadingDialog();
 			JBNetworkKit.mInstance.JoinRandomRoom();
-			StartCoroutine(RoomExcuteTimeOut());
+			StartCoroutine("RoomExcuteTimeOut");
 		}
 	}
 

@@ -629,9 +629,8 @@ public class UIShopDirector : MonoBehaviour {
 
         curShopBagItemDataList = GameDataKit.GetCurWarehouseItemDataList();
 
-        // With an empty warehouse the slots are left as they were, so items shown earlier stay
-        // visible. The intro text is not cleared either.
-        if (curShopBagItemDataList.Count == 0)
+        // With an empty warehouse and no slots made yet there is nothing to refresh.
+        if (curShopBagItemDataList.Count == 0 && shopBagItemObjectList.Count == 0)
         {
             return;
         }

@@ -346,6 +346,7 @@ public class UISkinManagerInStore : MonoBehaviour
             SkinManager.mInstance.SetCurSettedSkin(0);
             UserdataController.SetCurSkinName(allSkinDataList[0].name);
             curSettedSkinIndex = 0;
+            curSkinData = allSkinDataList[0];
         }
 
         SkinManager.mInstance.DeleteSkin(curSelectedSkinIndex);

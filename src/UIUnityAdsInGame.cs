@@ -71,8 +71,7 @@ public class UIUnityAdsInGame : MonoBehaviour {
     public void AdsBtnPressed() {
 
         UIGameManager.mInstance.PopGeneralTipNode("Watch a video to get some reward!", "Ok");
-        // The listener is added on every press without first removing the earlier ones, so later
-        // presses on the tip button may call WatchVideo more than once.
+        // PopGeneralTipNode removes the earlier listeners, so the tip button calls WatchVideo once.
         UIGameManager.mInstance.generalTipBtn.onClick.AddListener(delegate () {
             WatchVideo();
         });

@@ -385,9 +385,8 @@ public class UserdataController : MonoBehaviour {
     //--------------------odject of how many for each
     public static int GetShopItemNum(string tag)
     {
-        // Reads "_ShopItemNum", but the Set, Add and Sub methods below write "_ItemNum", so this
-        // getter does not see their changes.
-        return (ObscuredInt)(ObscuredPrefs.GetInt(tag + "_ShopItemNum", 0));
+        // The shop's counts are the item counts, as the Set, Add and Sub methods below write them.
+        return GetItemNum(tag);
     }
     public static void SetShopItemNum(string tag, int num)
     {

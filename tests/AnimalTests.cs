@@ -110,4 +110,20 @@ public class AnimalTests
 		Assert.Contains(Drops(), tag => tag == "Gem-Lv1" || tag == "Gem-Lv2" || tag == "Gem-Lv3");
 		Assert.Empty(Driver.Errors);
 	}
+
+	[Fact]
+	public void AWolfChasingAPlayerWhoLeavesTheRoomGivesUp()
+	{
+		MatchTests.EnterAsCopWithBob();
+		Transform bob = GameObject.FindGameObjectsWithTag("NetworkPlayer").First(p => p.GetComponent<PhotonView>().owner?.name == "Bob").transform;
+		GameObject wolf = JBNetworkKit.mInstance.CreateNetworkAIItem("Wolf", bob.position + bob.forward * 8f, Vector3.zero);
+		NetWorkAIControl control = wolf.GetComponent<NetWorkAIControl>();
+		for (int i = 0; i < 50 && control.mState == AIState.Idle; i++) Driver.Frame();
+		Assert.Equal(AIState.Rush, control.mState);
+		Assert.Same(bob.gameObject, wolf.GetComponent<NetWorkAISeeker>().target);
+
+		MatchTests.Do("leave Bob", "wait 0.5");
+		Assert.Equal(AIState.Idle, control.mState);
+		Assert.Empty(Driver.Errors);
+	}
 }

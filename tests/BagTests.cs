@@ -129,9 +129,10 @@ public class BagTests
 		Do("click PropsBar/PropItem_1");
 		Assert.Equal(Weapon("Knife_1").name, Me.playerAttributes.weapon);
 
-		// An armor put on keeps the held weapon's damage.
+		// An armor put on keeps the held weapon's damage; chosen, it is equipped from the weapon tab too.
 		UserdataController.AddBagItemNum("Armor Use Card", 1);
-		Do("click Toggle(Equip)", "click Toggle(Armor)", "pick ArmorGrid 1", "click Equip/Button(Equip)", "pick CardUseGrid 1", "click CardUse/Button(Use)");
+		Do("click Toggle(Equip)", "click Toggle(Armor)", "pick ArmorGrid 1", "click Toggle(Weapon)", "click Equip/Button(Equip)",
+			"pick CardUseGrid 1", "click CardUse/Button(Use)");
 		Assert.Equal(GameDataKit.GetAllArmorDataDictionary()["Armor1_0"].name, Me.playerAttributes.armor);
 		Assert.Equal(BaseDamage + Weapon("Knife_1").damage, Me.playerAttributes.damage);
 		Assert.Empty(Driver.Errors);

@@ -198,4 +198,27 @@ public class CombatTests
 		Assert.Equal(100, a.hp);
 		Assert.Empty(Driver.Errors);
 	}
+
+	[Fact]
+	public void ARagePotionKeepsItsBonusThroughAMealAndARespawnAndTakesBackOnlyWhatItGave()
+	{
+		TestGame.Fresh();
+		UserdataController.AddWarehouseItemNum("Rage Potion", 1);
+		UserdataController.AddBagItemNum("Bread", 1);
+		EnterAsSpyWithBob();
+		Do("click Canvas(Game)/Button(Bag)", "click Toggle(Goods)", "pick WarehouseGrid 1", "click GeneralTip/Button(General)");
+		Hold(1, "Bread");
+		Eat();
+		NetworkPlayerAttributes a = Me.playerAttributes;
+		Assert.Equal(new[] { 42, 70, 25 }, new int[] { a.damage, a.speed, a.defense }); // the spy's 12, 50, 5 and rage's 30, 20, 20
+
+		Do("strike Bob 200", "wait 11");
+		a = Me.playerAttributes;
+		Assert.Equal(ObveVo.REPlayerState.Idle, Me.m_PlayerState);
+		Assert.Equal(new[] { 42, 70, 25 }, new int[] { a.damage, a.speed, a.defense });
+		Driver.Run(110f);
+		Assert.False(Me.playerLogic.isRageActive);
+		Assert.Equal(10, Me.playerAttributes.defense); // 25 less rage's 20, at its floor
+		Assert.Empty(Driver.Errors);
+	}
 }

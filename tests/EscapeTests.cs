@@ -120,7 +120,7 @@ public class EscapeTests
 		Assert.Equal("Tester,Carol", string.Join(",", Commands.Find("VoteGrid").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text)));
 		Do("pick VoteGrid 2");
 		Assert.False(Shown("Vote"));
-		Do("vote Bob Carol", "vote Carol Tester");
+		Do("vote Bob Carol");
 		Driver.Run(29f);
 		Assert.False(Shown("Tip"));
 		Driver.Run(1.1f);
@@ -132,10 +132,18 @@ public class EscapeTests
 		JBRPC.mInstance.OnRequestSeekVote("Bob"); // Bob asks, and his request reaches the master
 		Assert.Equal("Bob asks to seek the spy. Who is the spy?", TextOf("Vote/Text(Title)"));
 		Assert.False(Info.canVote);
-		Do("pick VoteGrid 1", "vote Carol Tester");
+		Do("pick VoteGrid 1"); // the first vote's tallies are gone: this one vote decides
 		Driver.Run(30.1f);
 		Assert.Equal("Tester^1", LastRpc("OnNotificationVoteResultToAll"));
 		Assert.Equal("Tester was voted out, but Tester is not the spy.", TextOf("Tip/Text(Tip)"));
+
+		// With Dave in, three suspects: one vote is too few for a result.
+		Do("click Tip/Button(OK)", "peer Dave", "wait 4");
+		Info.canVote = true;
+		JBRPC.mInstance.OnRequestSeekVote("Bob");
+		Do("vote Bob Dave");
+		Driver.Run(30.1f);
+		Assert.Equal("Nobody was voted out.", TextOf("Tip/Text(Tip)"));
 		Assert.Empty(Driver.Errors);
 	}
 

@@ -185,6 +185,19 @@ public class HomeShopTests
 			Do("cells Canvas(Shop)/Node(Bag)/Grid"));
 		Do("pick Canvas(Shop)/Node(Bag)/Grid 3");
 		Assert.Equal("Change your nickname once.\n", TextOf("Canvas(Shop)/Node(Bag)/Text(Intro)"));
+
+		// The cards and gems spent in matches, the last item goes on a new nickname: the bag shows nothing.
+		UserdataController.SetWarehouseItemNum("Cop Card", 0);
+		UserdataController.SetWarehouseItemNum("Gem-Lv2", 0);
+		Do("click Canvas(Shop)/Button(Back)");
+		Do("click Canvas(MainMenu)/Button(NickName)");
+		Do("click Canvas(Tips)/Tip(GeneralButton)/Button(OK)");
+		Do("type Canvas(Tips)/Tip(InputField)/InputField(Name) Alice");
+		Do("click Canvas(Tips)/Tip(InputField)/Button(OK)");
+		Do("click Canvas(MainMenu)/Button(Shop)");
+		Do("toggle Canvas(Shop)/Toggle(Bag) on");
+		Assert.Equal("Canvas(Shop)/Node(Bag)/Grid:", Do("cells Canvas(Shop)/Node(Bag)/Grid"));
+		Assert.Equal(string.Empty, TextOf("Canvas(Shop)/Node(Bag)/Text(Intro)"));
 	}
 
 	[Fact]

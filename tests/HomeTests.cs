@@ -71,9 +71,11 @@ public class HomeTests : IDisposable
 		Do("type Canvas(First)/InputField(Name) Bob");
 		Do("click Canvas(First)/Button(Create)");
 		Assert.True(Shown("Canvas(Tips)/Tip(NewPlayerPack)"));
+		UserdataController.AddWarehouseItemNum("Cop Card", 2); // bought before the pack is claimed
 		Do("click Canvas(Tips)/Tip(NewPlayerPack)/Button(Claim)");
 		Assert.False(Shown("Canvas(Tips)/Tip(NewPlayerPack)"));
-		foreach (string item in new[] { "Cop Card", "Spy Card", "Sprint Potion", "Rage Potion", "Recovery Potion" })
+		Assert.Equal(3, UserdataController.GetWarehouseItemNum("Cop Card"));
+		foreach (string item in new[] { "Spy Card", "Sprint Potion", "Rage Potion", "Recovery Potion" })
 			Assert.Equal(1, UserdataController.GetWarehouseItemNum(item));
 		Assert.Equal(2, UserdataController.GetWarehouseItemNum("Gem-Lv1"));
 		Assert.Equal(2, UserdataController.GetWarehouseItemNum("Gem-Lv2"));
@@ -85,7 +87,7 @@ public class HomeTests : IDisposable
 		Assert.True(Shown("Canvas(MainMenu)"));
 		Assert.False(Shown("Canvas(Tips)/Tip(NewPlayerPack)"));
 		Assert.Equal("Bob", TextOf("Canvas(MainMenu)/Button(NickName)/Text(NickName)"));
-		Assert.Equal(1, UserdataController.GetWarehouseItemNum("Cop Card"));
+		Assert.Equal(3, UserdataController.GetWarehouseItemNum("Cop Card"));
 	}
 
 	[Fact]

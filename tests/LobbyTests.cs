@@ -142,6 +142,11 @@ public class LobbyTests
 		Lobby();
 		Do("room SHUT 1 10 closed");
 		Do("click Canvas(RoomList)/ButtonSet/Button(JoinRandom)");
+		UINewLobbyDirector.mInstance.StopRoomExcuteTimeOut(); // what a room result does
+		Do("wait 20.1");
+		Assert.True(PhotonNetwork.connected);
+
+		Do("click Canvas(RoomList)/ButtonSet/Button(JoinRandom)");
 		Do("wait 19.9");
 		Assert.True(Commands.Find("Canvas(Loading)").activeSelf);
 		Do("wait 0.2");

@@ -155,6 +155,27 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void TheCopAndTheSpyLeavingEndsTheMatchThoughTheTeamsWereCountedBeforeTheRoles()
+	{
+		TestGame.Fresh();
+		UserdataController.SetUsername("Tester");
+		EnterMatch();
+		Driver.Run(5f); // Tester waits alone in the start room, with no role yet, while the teams are counted
+		Do("peer Bob", "peer Carol", "peer Dave");
+		foreach (RENetworkCharacter peer in GameObject.FindGameObjectsWithTag("NetworkPlayer").Select(p => p.GetComponent<RENetworkCharacter>()))
+		{
+			peer.useCopCard = peer.photonView.owner?.name == "Bob"; // what their clients' updates carry once they used their cards
+			peer.useSpyCard = peer.photonView.owner?.name == "Carol";
+		}
+		Do("wait 6");
+		Assert.Equal(("Bob", "Carol", PunTeams.Team.robber), (JBLocalGlobalInfo.mInstance.copName, JBLocalGlobalInfo.mInstance.spyName, Me.playerAttributes.team));
+		Do("leave Bob", "leave Carol", "wait 5");
+		Assert.True(Shown("GameOver"));
+		Assert.Equal("Both the cop and the spy left the room. Game over!", TextOf("GameOver/Text(Reason)"));
+		Assert.Empty(Driver.Errors);
+	}
+
+	[Fact]
 	public void MessagesShowToTheirTeamExpireAndAreCapped()
 	{
 		EnterAsCopWithBob();

@@ -14,17 +14,18 @@ public class NotificationTests
 		Assert.Same(observer, NotificationObserver.mInstance);
 		var got = new List<(object, EventArgs)>();
 		observer.AddEventHandler("Respawn", (s, e) => got.Add((s, e)));
+		observer.AddEventHandler("Respawn", (s, e) => got.Add((s, e)));
 
 		var args = new BossDamageArgs { viewID = 3, damage = 9 };
 		NotificationCenter.GetInstance().PostNotification("Respawn", "sender", args);
 		NotificationCenter.GetInstance().PostNotification("BeDamaged");
-		Assert.Equal(new[] { ((object)"sender", (EventArgs)args) }, got);
+		Assert.Equal(new[] { ((object)"sender", (EventArgs)args), ("sender", args) }, got);
 
 		UnityEngine.Object.Destroy(observer.gameObject);
 		Driver.Frame();
 		Assert.Null(NotificationObserver.mInstance);
 		NotificationCenter.GetInstance().PostNotification("Respawn");
-		Assert.Single(got);
+		Assert.Equal(2, got.Count); // both handlers went with the observer
 		Assert.Throws<KeyNotFoundException>(() => NotificationCenter.GetInstance().PostNotification("NoSuchEvent"));
 	}
 }

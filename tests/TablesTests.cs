@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,12 @@ public class TablesTests
 	public void TeamRowsFollowTheTeamOrder()
 	{
 		TestGame.Fresh();
-		JBXmlReader tables = TestGame.LoadTables();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a phone whose decimal separator is a comma
+		JBXmlReader tables;
+		try { tables = TestGame.LoadTables(); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(0.8f, tables.allWeaponDataDic["Bow_2"].rate);
 		BasePlayerAttributesData[] rows = { tables.noneBaseData, tables.copBaseData, tables.robberBaseData, tables.spyBaseData };
 		Assert.Equal(new[] { PunTeams.Team.none, PunTeams.Team.cop, PunTeams.Team.robber, PunTeams.Team.spy }, rows.Select(r => r.team));
 		Assert.Equal(new[] { 10, 20, 10, 12 }, rows.Select(r => r.damage));

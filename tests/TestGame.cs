@@ -15,11 +15,15 @@ public static class TestGame
 	static readonly string s_PrefsDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 	static int s_PrefsCount;
 
-	/// <summary>A new program start with empty saved data: its own PlayerPrefs file, then Driver.Reset.</summary>
+	/// <summary>A new program start with empty saved data: the last test's objects end (what they save goes to its
+	/// own file), then a new PlayerPrefs file, then Driver.Reset.</summary>
 	public static void Fresh()
 	{
+		Driver.Reset();
 		Directory.CreateDirectory(s_PrefsDir);
-		Environment.SetEnvironmentVariable("GAME_PREFS_FILE", Path.Combine(s_PrefsDir, "prefs" + (++s_PrefsCount) + ".json"));
+		string file = Path.Combine(s_PrefsDir, "prefs" + (++s_PrefsCount) + ".json");
+		File.Delete(file);
+		Environment.SetEnvironmentVariable("GAME_PREFS_FILE", file);
 		Driver.Reset();
 	}
 

@@ -57,6 +57,7 @@ public class UserDataTests
 		UserdataController.AddItemNum("Bread", -4);
 		Assert.Equal(5, UserdataController.GetBagItemNum("Bread"));
 		Assert.Equal(5, UserdataController.GetItemNum("Bread"));
+		Assert.Equal(5, UserdataController.GetShopItemNum("Bread"));
 		UserdataController.SubBagItemNum("Bread", 9);
 		Assert.Equal(0, UserdataController.GetItemNum("Bread"));
 
