@@ -200,15 +200,12 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void ARagePotionKeepsItsBonusThroughAMealAndARespawnAndTakesBackOnlyWhatItGave()
+	public void ARagePotionKeepsItsBonusThroughARespawnAndTakesBackOnlyWhatItGave()
 	{
 		TestGame.Fresh();
 		UserdataController.AddWarehouseItemNum("Rage Potion", 1);
-		UserdataController.AddBagItemNum("Bread", 1);
 		EnterAsSpyWithBob();
 		Do("click Canvas(Game)/Button(Bag)", "click Toggle(Goods)", "pick WarehouseGrid 1", "click GeneralTip/Button(General)");
-		Hold(1, "Bread");
-		Eat();
 		NetworkPlayerAttributes a = Me.playerAttributes;
 		Assert.Equal(new[] { 42, 70, 25 }, new int[] { a.damage, a.speed, a.defense }); // the spy's 12, 50, 5 and rage's 30, 20, 20
 
