@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The match's animals (G10): spawning by day and night, patrol, flight, the wolf's chase and bite,
+/// <summary>The match's animals: spawning by day and night, patrol, flight, the wolf's chase and bite,
 /// a player's hits, death, loot and removal.</summary>
 public class AnimalTests
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Chests, the bag, the props bar, drops and the in-match quick purchase (jobs G7, G8, G9, G20), from the HUD.</summary>
+/// <summary>Chests, the bag, the props bar, drops and the in-match quick purchase, from the HUD.</summary>
 public class BagTests
 {
 	/// <summary>Tester uses a Spy Card from the bag's warehouse in a room created from the lobby; Bob joins having

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static MatchTests;
 
-/// <summary>The fight and survival of the match (jobs G4–G6): attacks and hits, death and respawn, hunger and
+/// <summary>The fight and survival of the match: attacks and hits, death and respawn, hunger and
 /// eating, recovery, potions.</summary>
 public class CombatTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static MatchTests;
 
-/// <summary>Spy tasks, voting, door handles, the secret passage and the escape by boat (jobs G11–G14).</summary>
+/// <summary>Spy tasks, voting, door handles, the secret passage and the escape by boat.</summary>
 public class EscapeTests
 {
 	/// <summary>What NAME's client sends of its player before the round, as RENetworkCharacter writes it: no team
@@ -113,7 +113,7 @@ public class EscapeTests
 	public void AVoteAsksTheMasterEveryoneVotesAndTheMostVotedIsAnnouncedAfter30Seconds()
 	{
 		EnterWithBobAndCarol();
-		Info.canVote = true; // what the spy's finished task tells the master (G11)
+		Info.canVote = true; // what the spy's finished task tells the master
 		Driver.Frame();
 		Do("click Button(SeekVote)");
 		Assert.Equal("Tester asks to seek the spy. Who is the spy?", TextOf("Vote/Text(Title)"));
@@ -151,7 +151,7 @@ public class EscapeTests
 	public void AFittedHandleOpensAndClosesTheDoorAndALateJoinerGetsEveryDoor()
 	{
 		EnterWithBobAndCarol();
-		UserdataController.AddBagItemNum("Handle", 1); // found in a chest (G7)
+		UserdataController.AddBagItemNum("Handle", 1); // found in a chest
 		Hold("Handle");
 		HandleItemManager inside = Commands.Find("HandleIn_1").GetComponent<HandleItemManager>();
 		HandleItemManager outside = Commands.Find("HandleOut_1").GetComponent<HandleItemManager>();
@@ -192,7 +192,7 @@ public class EscapeTests
 	{
 		EnterWithBobAndCarol();
 		foreach (string tag in new[] { "Spade", "Pliers", "Insulating Gloves", "Helicopter Key", "Office Key", "Sails", "Rudder" })
-			UserdataController.AddBagItemNum(tag, 1); // found in the chests or made in the bag (G7, G8)
+			UserdataController.AddBagItemNum(tag, 1); // found in the chests or made in the bag
 		UserdataController.AddBagItemNum("Ladder", 2);
 
 		Hold("Spade");

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The home shop jobs H3, H6, H7, H8, H9 and H10, through the player's UIHome builder and commands.
+/// The home shop jobs, through the player's UIHome builder and commands.
 /// </summary>
 public class HomeShopTests
 {

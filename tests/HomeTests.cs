@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The home jobs H1, H2, H4, H5, H11, H12 and H13, through the player's UIHome and UILoadingScene builders.
+/// The home jobs, through the player's UIHome and UILoadingScene builders.
 /// </summary>
 public class HomeTests : IDisposable
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The lobby's jobs L1–L6 through the player's "UINewLobby" builder and typed commands.</summary>
+/// <summary>The lobby's jobs through the player's "UINewLobby" builder and typed commands.</summary>
 public class LobbyTests
 {
 	static void Lobby()
@@ -19,7 +19,7 @@ public class LobbyTests
 	static string Do(string command) { return Commands.Execute(command); }
 
 	[Fact]
-	public void L1_RegionStepsWrapOverSixValuesAreSavedAndReconnectWithTheirColour()
+	public void RegionStepsWrapOverSixValuesAreSavedAndReconnectWithTheirColour()
 	{
 		Lobby();
 		Text region = Get<Text>("Canvas(Lobby)/Text(Region)");
@@ -49,7 +49,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L2_RoomsListedEachSecondFilteredByUpperCasedNameHundredAPage()
+	public void RoomsListedEachSecondFilteredByUpperCasedNameHundredAPage()
 	{
 		Lobby();
 		for (int i = 0; i < 250; i++) Do("room ROOM" + i + " 1 10");
@@ -73,7 +73,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L3_CreateRoomFiltersAndUpperCasesItsNameKeepsPlayersAndMinutesInRange()
+	public void CreateRoomFiltersAndUpperCasesItsNameKeepsPlayersAndMinutesInRange()
 	{
 		Lobby();
 		UserdataController.SetUsername("Bob");
@@ -99,7 +99,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L4_JoinTheChosenRoomClosedAndFullRefused()
+	public void JoinTheChosenRoomClosedAndFullRefused()
 	{
 		Lobby();
 		Do("room OPEN 1 10");
@@ -125,7 +125,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L4_JoinRandomJoinsAnOpenRoom()
+	public void JoinRandomJoinsAnOpenRoom()
 	{
 		Lobby();
 		Do("room SHUT 1 10 closed");
@@ -137,7 +137,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L4_NoAnswerIn20SecondsDisconnectsAndHidesTheLoading()
+	public void NoAnswerIn20SecondsDisconnectsAndHidesTheLoading()
 	{
 		Lobby();
 		Do("room SHUT 1 10 closed");
@@ -156,7 +156,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L5_SignalFromPingWaitingDotsWhileDisconnectedMusicFromSettings()
+	public void SignalFromPingWaitingDotsWhileDisconnectedMusicFromSettings()
 	{
 		TestGame.Fresh();
 		UserdataController.SetMusic(false);
@@ -183,7 +183,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L6_BackHomeRequestsTheHome()
+	public void BackHomeRequestsTheHome()
 	{
 		Lobby();
 		Do("click Canvas(Lobby)/Button(Back)");
@@ -192,7 +192,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void H14_MultiplayerAtHomeLeadsThroughTheLoadingScreenToTheLobby()
+	public void MultiplayerAtHomeLeadsThroughTheLoadingScreenToTheLobby()
 	{
 		TestGame.Fresh();
 		UserdataController.SetFirstPlay(false);

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The match (jobs G1–G3, G15–G18), entered the way creating a room enters it.</summary>
+/// <summary>The match, entered the way creating a room enters it.</summary>
 public class MatchTests
 {
 	/// <summary>Creates room ROOM1 in the lobby; joining it loads the match through the loading scene.</summary>

@@ -7,7 +7,7 @@ using Xunit;
 using static MatchTests;
 
 /// <summary>
-/// Custom skins in the match (G19): another player's is asked for when his character shows a custom skin
+/// Custom skins in the match: another player's is asked for when his character shows a custom skin
 /// and is worn when his answer comes; the local player's own is worn and sent to whoever asks. RPCs to a
 /// peer are not delivered here, so the test reads what was sent to him (PhotonStandIn.Rpcs) and
 /// delivers his answer to JBRPC as his client's RPC would arrive.

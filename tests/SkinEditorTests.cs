@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The skin editor (S1), reached from the shop's skin tab through the player's UIHome, UILoadingScene and
+/// The skin editor, reached from the shop's skin tab through the player's UIHome, UILoadingScene and
 /// UISkinEditor builders.
 /// </summary>
 public class SkinEditorTests
