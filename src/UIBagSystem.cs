@@ -358,12 +358,12 @@ public class UIBagSystem : MonoBehaviour
             switch (curHandBookType)
             {
                 case "Weapon":
-                    string tag = curHandBookTag + "_" + index.ToString();
-                    curWeaponName = GameDataKit.GetAllWeaponDataDictionary()[tag].name;
+                    string weaponTag = curHandBookTag + "_" + index.ToString();
+                    curWeaponName = GameDataKit.GetAllWeaponDataDictionary()[weaponTag].name;
                     break;
                 case "Armor":
-                    string tag1 = curHandBookTag + "_" + index.ToString();
-                    curArmorName = GameDataKit.GetAllArmorDataDictionary()[tag1].name;
+                    string armorTag = curHandBookTag + "_" + index.ToString();
+                    curArmorName = GameDataKit.GetAllArmorDataDictionary()[armorTag].name;
                     break;
                 default:
                     break;
