@@ -1081,8 +1081,7 @@ public class UIBagSystem : MonoBehaviour
                    // success the whole stack (num) is deducted.
                    if(UIPropsBarDirector.mInstance.curSelectIndex != -1)
                     {
-                        bool isEquiped = UIPropsBarDirector.mInstance.UpdatePropBarByEquipBagItem(tmpItemData);
-                        if (isEquiped)
+                        if (UIPropsBarDirector.mInstance.UpdatePropBarByEquipBagItem(tmpItemData))
                         {
                             UserdataController.SubItemNum(tmpItemData.tag, tmpItemData.num);
                             RefreshBagItemObjectList();
