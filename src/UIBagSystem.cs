@@ -1020,8 +1020,8 @@ public class UIBagSystem : MonoBehaviour
     {
         curBagItemDataList.Clear();
         curBagItemDataList = GameDataKit.GetCurBagItemDataList();
-        // i holds the slot count. Every slot is rewritten, and slots past the data are blanked.
-        for (int i = bagItemObjectList.Count, j =0; j < i; j++)
+        // Every slot is rewritten, and slots past the data are blanked.
+        for (int slotCount = bagItemObjectList.Count, j =0; j < slotCount; j++)
         {
             if (j < curBagItemDataList.Count)
             {
@@ -1112,7 +1112,7 @@ public class UIBagSystem : MonoBehaviour
         curWarehouseItemDataList.Clear();
         curWarehouseItemDataList = GameDataKit.GetCurWarehouseItemDataList();
 
-        for (int i = warehouseItemObjectList.Count, j = 0; j < i; j++)
+        for (int slotCount = warehouseItemObjectList.Count, j = 0; j < slotCount; j++)
         {
             if (j < curWarehouseItemDataList.Count)
             {
@@ -1356,7 +1356,7 @@ public class UIBagSystem : MonoBehaviour
     {
         curBagItemDataList.Clear();
         curBagItemDataList = GameDataKit.GetCurBagItemDataList();
-        for (int i = synBagItemObjectList.Count, j = 0; j < i; j++)
+        for (int slotCount = synBagItemObjectList.Count, j = 0; j < slotCount; j++)
         {
             if (j < curBagItemDataList.Count)
             {
