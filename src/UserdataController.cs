@@ -717,17 +717,17 @@ public class UserdataController : MonoBehaviour {
     #region NEW HOME
     public static bool GetFromSkinEditorSceneToHome()
     {
-        return ((ObscuredInt)(ObscuredPrefs.GetInt("FromSkinEditorSceneToHome", 0))).Equals(1) == true ? true : false;
+        return ((ObscuredInt)(ObscuredPrefs.GetInt("FromSkinEditorSceneToHome", 0))).Equals(1);
     }
     public static void SetFromSkinEditorSceneToHome(bool arg)
     {
-        ObscuredPrefs.SetInt("FromSkinEditorSceneToHome", arg == true ? 1 : 0);
+        ObscuredPrefs.SetInt("FromSkinEditorSceneToHome", arg ? 1 : 0);
     }
     //--------
     public static bool GetFirstPlaySkinEditorScene()
     {
 
-        return (ObscuredInt)ObscuredPrefs.GetInt("FirstPlaySkinEditorSceneAllVersion", 1) == 1 ? true : false;
+        return (ObscuredInt)ObscuredPrefs.GetInt("FirstPlaySkinEditorSceneAllVersion", 1) == 1;
 
     }
     public static void SetFirstPlaySkinEditorScene(bool isFirst)
@@ -766,7 +766,7 @@ public class UserdataController : MonoBehaviour {
     #region Everyplay SUPPORT
     public static void SetEveryplaySupport(bool isSupport)
     {
-        ObscuredPrefs.SetInt("EveryplaySupport", isSupport == true ? 1 : 0);
+        ObscuredPrefs.SetInt("EveryplaySupport", isSupport ? 1 : 0);
     }
     public static bool GetEveryplaySupport()
     {
@@ -777,7 +777,7 @@ public class UserdataController : MonoBehaviour {
     #region FACE CAMERA
     public static void SetFaceCamera(bool needOpen)
     {
-        ObscuredPrefs.SetInt("FaceCamera", needOpen == true ? 1 : 0);
+        ObscuredPrefs.SetInt("FaceCamera", needOpen ? 1 : 0);
     }
     public static bool GetFaceCamera()
     {
