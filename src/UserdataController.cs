@@ -339,9 +339,7 @@ public class UserdataController : MonoBehaviour {
     }
     public static int GetBagItemNum(string tag)
     {
-        int tagNum = GetItemNum(tag);
-
-        return tagNum;
+        return GetItemNum(tag);
     }
 
     public static void AddBagItemNum(string tag, int num)
