@@ -566,9 +566,9 @@ public class UserdataController : MonoBehaviour {
         // cast.
         ObscuredPrefs.SetInt("Home_RewardVideoCount", UserdataController.GetHomeRewardVideoCount() + 1);
     }
-    public static void SetHomeRewardVideoCount(int arg)
+    public static void SetHomeRewardVideoCount(int count)
     {
-        ObscuredPrefs.SetInt("Home_RewardVideoCount", arg);
+        ObscuredPrefs.SetInt("Home_RewardVideoCount", count);
     }
     public static int GetHomeRewardVideoCount()
     {
@@ -717,9 +717,9 @@ public class UserdataController : MonoBehaviour {
     {
         return ((ObscuredInt)(ObscuredPrefs.GetInt("FromSkinEditorSceneToHome", 0))).Equals(1);
     }
-    public static void SetFromSkinEditorSceneToHome(bool arg)
+    public static void SetFromSkinEditorSceneToHome(bool isFromSkinEditor)
     {
-        ObscuredPrefs.SetInt("FromSkinEditorSceneToHome", arg ? 1 : 0);
+        ObscuredPrefs.SetInt("FromSkinEditorSceneToHome", isFromSkinEditor ? 1 : 0);
     }
     //--------
     public static bool GetFirstPlaySkinEditorScene()
