@@ -350,9 +350,9 @@ public class GameDataKit : MonoBehaviour
     public static List<string> GetAllEnabledHandbookTagList()
     {
         List<string> handbookTagList = new List<string>();
-        Dictionary<string, string> handbookTagNamePairList = GetAllHandbookTagNameDictionary();
+        Dictionary<string, string> handbookTagNamePairDic = GetAllHandbookTagNameDictionary();
 
-        foreach (KeyValuePair<string, string> pair in handbookTagNamePairList)
+        foreach (KeyValuePair<string, string> pair in handbookTagNamePairDic)
         {
             if (UserdataController.GetHandbookEnabled(pair.Key))
             {
