@@ -266,7 +266,7 @@ public class JBPlayerLogic : MonoBehaviour
 							// The door index comes from the object name, HandleIn_N or another
 							// prefix with _N, with N counted from 1. So HandleIn_3 gives index 2.
 							doorItemInfo.index = int.Parse(hitInfo.collider.gameObject.name.Split('_')[1])-1;
-							doorItemInfo.isHandleIn = hitInfo.collider.gameObject.name.Split('_')[0] == "HandleIn" ? true : false;
+							doorItemInfo.isHandleIn = hitInfo.collider.gameObject.name.Split('_')[0] == "HandleIn";
 							JBRPC.mInstance.SetDoorStatus(doorItemInfo);
 
 							// An inactive handle is fitted only by using a Handle item, which is
@@ -476,7 +476,7 @@ public class JBPlayerLogic : MonoBehaviour
 					doorItemInfo.handleActive = handleActive;
 					doorItemInfo.isDown = handleDown;
 					doorItemInfo.index = int.Parse(shotObj.name.Split('_')[1])-1;
-					doorItemInfo.isHandleIn = shotObj.name.Split('_')[0] == "HandleIn" ? true : false;
+					doorItemInfo.isHandleIn = shotObj.name.Split('_')[0] == "HandleIn";
 					JBRPC.mInstance.SetDoorStatus(doorItemInfo);
 				}
 				break;
