@@ -202,12 +202,12 @@ public class JBPlayerLogic : MonoBehaviour
 			PlayAttackSound();
 
 			RaycastHit hitInfo;
-			Vector3 localPlayerPosition = new Vector3();
+			Vector3 rayOrigin = new Vector3();
 			// The ray starts at the screen centre on the near plane, so hits follow the crosshair
 			// rather than the body position.
-			localPlayerPosition = mainCamera.GetComponent<Camera>().ScreenToWorldPoint(new Vector3( 
+			rayOrigin = mainCamera.GetComponent<Camera>().ScreenToWorldPoint(new Vector3( 
 				Screen.width / 2.0f, Screen.height / 2.0f, mainCamera.GetComponent<Camera>().nearClipPlane ) );
-			if(Physics.Raycast(localPlayerPosition, mainCamera.transform.forward, out hitInfo, networkCharacter.playerAttributes.distance))
+			if(Physics.Raycast(rayOrigin, mainCamera.transform.forward, out hitInfo, networkCharacter.playerAttributes.distance))
 			{
 				switch(hitInfo.collider.gameObject.tag)
 				{
