@@ -440,8 +440,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetNpcStatus(byte[] arg)
     {
-        int index = ProtoSerialize.Deserialize<int>(arg);
-        JBNetworkGlobalInfo.mInstance.npcStatus = index;
+        int status = ProtoSerialize.Deserialize<int>(arg);
+        JBNetworkGlobalInfo.mInstance.npcStatus = status;
     }
 
     public void SetNpcStatus2(int arg)
@@ -454,8 +454,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetNpcStatus2(byte[] arg)
     {
-        int index = ProtoSerialize.Deserialize<int>(arg);
-        JBNetworkGlobalInfo.mInstance.npcStatus2 = index;
+        int status = ProtoSerialize.Deserialize<int>(arg);
+        JBNetworkGlobalInfo.mInstance.npcStatus2 = status;
     }
 
     //玩家从船逃跑用网络通讯
@@ -468,7 +468,7 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetPlayerLeaveByBoat(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
+        bool bLeave = ProtoSerialize.Deserialize<bool>(arg);
         JBRoomLogic.mInstance.GameOver("true^Someone Escape Success By Boat! Robbers win.");
     }
 
@@ -483,8 +483,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetSewerStatus(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.sewerOpen = index;
+        bool isOpen = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.sewerOpen = isOpen;
     }
 
     //操作电线
@@ -498,8 +498,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetWireStatus(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.wireBroken = index;
+        bool isBroken = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.wireBroken = isBroken;
     }
 
     //操作飞机门
@@ -513,8 +513,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetPlaneDoorStatus(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.planeDoorOpen = index;
+        bool isOpen = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.planeDoorOpen = isOpen;
     }
      
     //操作警局门
@@ -528,8 +528,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetCopOfficeDoorStatus(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.copOfficeDoorOpen = index;
+        bool isOpen = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.copOfficeDoorOpen = isOpen;
     }
 
     //操作架具
@@ -543,8 +543,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetLadderStatus(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.ladderisSetup = index;
+        bool isSetup = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.ladderisSetup = isSetup;
     }
 
     //操作架具
@@ -558,8 +558,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetLadderStatus2(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.ladderisSetup2 = index;
+        bool isSetup = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.ladderisSetup2 = isSetup;
     }
 
     //操作风帆
@@ -573,8 +573,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetSailsStatus(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.sailisSetup = index;
+        bool isSetup = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.sailisSetup = isSetup;
     }
 
     //操作舵
@@ -588,8 +588,8 @@ public class JBRPC : MonoBehaviour {
     [PunRPC]
     public void OnSetRudderStatus(byte[] arg)
     {
-        bool index = ProtoSerialize.Deserialize<bool>(arg);
-        JBNetworkGlobalInfo.mInstance.rudderisSetup = index;
+        bool isSetup = ProtoSerialize.Deserialize<bool>(arg);
+        JBNetworkGlobalInfo.mInstance.rudderisSetup = isSetup;
     }
 
     //归还密道位置
