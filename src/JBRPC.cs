@@ -275,8 +275,8 @@ public class JBRPC : MonoBehaviour {
     {
         DropPropItemInfo eventArgs = new DropPropItemInfo();
         eventArgs.propsViewID = TodestoryGameobject.GetPhotonView().viewID;
-        byte[] byteDamageEventArgs = ProtoSerialize.Serialize<DropPropItemInfo>(eventArgs);
-        mScenePhotonView.RPC("DestroyedDropProRPC", PhotonTargets.MasterClient, byteDamageEventArgs);
+        byte[] bytes = ProtoSerialize.Serialize<DropPropItemInfo>(eventArgs);
+        mScenePhotonView.RPC("DestroyedDropProRPC", PhotonTargets.MasterClient, bytes);
     }
 
 
@@ -300,18 +300,18 @@ public class JBRPC : MonoBehaviour {
     {
         NetworkAIItemInfo eventArgs = new NetworkAIItemInfo();
         eventArgs.NetworkAIViewID = TodestoryGameobject.GetPhotonView().viewID;
-        byte[] byteDamageEventArgs = ProtoSerialize.Serialize<NetworkAIItemInfo>(eventArgs);
-        mScenePhotonView.RPC("DestroyedNetworkAIRPC", PhotonTargets.MasterClient, byteDamageEventArgs);
+        byte[] bytes = ProtoSerialize.Serialize<NetworkAIItemInfo>(eventArgs);
+        mScenePhotonView.RPC("DestroyedNetworkAIRPC", PhotonTargets.MasterClient, bytes);
     }
 
 
     [PunRPC]
-    void DestroyedNetworkAIRPC(byte[] byteArrayPropsEventArgs)
+    void DestroyedNetworkAIRPC(byte[] byteArrayAIEventArgs)
     {
-        NetworkAIItemInfo propsEventArgs = ProtoSerialize.Deserialize<NetworkAIItemInfo>(byteArrayPropsEventArgs);
-        if (PhotonView.Find(propsEventArgs.NetworkAIViewID) != null)
+        NetworkAIItemInfo aiEventArgs = ProtoSerialize.Deserialize<NetworkAIItemInfo>(byteArrayAIEventArgs);
+        if (PhotonView.Find(aiEventArgs.NetworkAIViewID) != null)
         {
-            GameObject TodestroyedGameobject = PhotonView.Find(propsEventArgs.NetworkAIViewID).gameObject;
+            GameObject TodestroyedGameobject = PhotonView.Find(aiEventArgs.NetworkAIViewID).gameObject;
             if (TodestroyedGameobject != null)
             {
                 PhotonNetwork.Destroy(TodestroyedGameobject);
