@@ -267,7 +267,7 @@ public class JBRPC : MonoBehaviour {
     {
         DropPropItemInfo info = ProtoSerialize.Deserialize<DropPropItemInfo>(infoByte);
 
-        GameObject prop = JBNetworkKit.mInstance.CreateNetworkDroppedItem(info);
+        JBNetworkKit.mInstance.CreateNetworkDroppedItem(info);
     }
 
     //丢弃物品的网络同步函数 begin
