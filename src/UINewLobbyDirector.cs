@@ -296,16 +296,16 @@ public class UINewLobbyDirector : MonoBehaviour
 			// the list end.
 			mRoomInfoList = mTmpRoomInfoList.GetRange((mCurrentPage - 1) * ROOMNUMPERPAGE, roomNumThisPage);
 
-			int mRoomInfosNum = mRoomInfoList.Count;
+			int roomInfoNum = mRoomInfoList.Count;
 
 			int goRoomInfoListNum = mGoRoomInfoList.Count;
 
-			if (goRoomInfoListNum > mRoomInfosNum)
+			if (goRoomInfoListNum > roomInfoNum)
 			{
 				mGoToDestoryRoomInfoList.Clear();
 				// Widgets past the new count are gathered first so the list is not changed while
 				// it is being walked.
-				for (int i = mRoomInfosNum; i < goRoomInfoListNum; i++)
+				for (int i = roomInfoNum; i < goRoomInfoListNum; i++)
 				{
 					mGoToDestoryRoomInfoList.Add(mGoRoomInfoList[i]);
 				}
@@ -318,9 +318,9 @@ public class UINewLobbyDirector : MonoBehaviour
 				
 
 			}
-			else if (goRoomInfoListNum < mRoomInfosNum)
+			else if (goRoomInfoListNum < roomInfoNum)
 			{
-				for (int i = goRoomInfoListNum; i < mRoomInfosNum; i++)
+				for (int i = goRoomInfoListNum; i < roomInfoNum; i++)
 				{
 					GameObject go = Instantiate(mGoRoomWidget);
 					go.transform.SetParent(mRoomScrollview.transform);
@@ -332,7 +332,7 @@ public class UINewLobbyDirector : MonoBehaviour
 				}
 			}
 
-			for (int i = 0; i < mRoomInfosNum; i++)
+			for (int i = 0; i < roomInfoNum; i++)
 			{
 				GameObject roomwidgetClone = mGoRoomInfoList[i];
 				UIRoomInfoPrefab tmpRoomPrefab = roomwidgetClone.GetComponent<UIRoomInfoPrefab>();
@@ -421,14 +421,14 @@ public class UINewLobbyDirector : MonoBehaviour
 		roomNumThisPage = roomNumThisPage >= ROOMNUMPERPAGE ? ROOMNUMPERPAGE : roomNumThisPage;
 		mRoomInfoList = mTmpRoomInfoList.GetRange((mCurrentPage - 1) * ROOMNUMPERPAGE, roomNumThisPage);
 
-		int mRoomInfosNum = mRoomInfoList.Count;
+		int roomInfoNum = mRoomInfoList.Count;
 
 		int goRoomInfoListNum = mGoRoomInfoList.Count;
 
-		if (goRoomInfoListNum > mRoomInfosNum)
+		if (goRoomInfoListNum > roomInfoNum)
 		{
 			mGoToDestoryRoomInfoList.Clear();
-			for (int i = mRoomInfosNum; i < goRoomInfoListNum; i++)
+			for (int i = roomInfoNum; i < goRoomInfoListNum; i++)
 			{
 				mGoToDestoryRoomInfoList.Add(mGoRoomInfoList[i]);
 			}
@@ -440,9 +440,9 @@ public class UINewLobbyDirector : MonoBehaviour
 			}
 
 		}
-		else if (goRoomInfoListNum < mRoomInfosNum)
+		else if (goRoomInfoListNum < roomInfoNum)
 		{
-			for (int i = goRoomInfoListNum; i < mRoomInfosNum; i++)
+			for (int i = goRoomInfoListNum; i < roomInfoNum; i++)
 			{
 				GameObject go = Instantiate(mGoRoomWidget);
 				go.transform.SetParent(mRoomScrollview.transform);
@@ -454,7 +454,7 @@ public class UINewLobbyDirector : MonoBehaviour
 		}
 
 
-		for (int i = 0; i < mRoomInfosNum; i++)
+		for (int i = 0; i < roomInfoNum; i++)
 		{
 			GameObject roomwidgetClone = mGoRoomInfoList[i];
 			UIRoomInfoPrefab tmpRoomPrefab = roomwidgetClone.GetComponent<UIRoomInfoPrefab>();
