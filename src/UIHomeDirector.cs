@@ -306,8 +306,7 @@ public class UIHomeDirector : MonoBehaviour
 	/// </summary>
 	public void OnFirstInputFieldValueChanged()
 	{	
-		string processedName = ToolClass.FilterString (firstnameIF.text);
-		firstnameIF.text = processedName;
+		firstnameIF.text = ToolClass.FilterString (firstnameIF.text);
 
 		first_waring = !ToolClass.CheckIllegalCharacter (firstnameIF.text);
 		if (firstnameIF.text == string.Empty) {
@@ -679,8 +678,7 @@ public class UIHomeDirector : MonoBehaviour
         if (UserdataController.GetNeedRateCurVersionTip()
             && UserdataController.GetEnterHomeTimesCurVersion() % 5 == 4)
         {
-            int randomTips = UnityEngine.Random.Range(1, 1000);
-            if (randomTips > 600)
+            if (UnityEngine.Random.Range(1, 1000) > 600)
             {
                 isPopRateTip = true;
             }
@@ -715,8 +713,7 @@ public class UIHomeDirector : MonoBehaviour
         }
         else
         {
-            int randomTips = UnityEngine.Random.Range(1, 10);
-            if (randomTips < 5)
+            if (UnityEngine.Random.Range(1, 10) < 5)
             {
             }
         }
