@@ -261,21 +261,21 @@ public class UIShopDirector : MonoBehaviour {
     {
         string tem = null;
 
-        string[] s0 = s.Split('^');
-        for (int i = 0; i < s0.Length; i++)
+        string[] lines = s.Split('^');
+        for (int i = 0; i < lines.Length; i++)
         {
-            tem = tem + s0[i] + "\n";
+            tem = tem + lines[i] + "\n";
         }
 
-        string[] s2 = tem.Split('+');
+        string[] plusParts = tem.Split('+');
         tem = null;
-        if (s2.Length != 1)
+        if (plusParts.Length != 1)
         {
-            tem = s2[0] + ToolClass.ColorString("+" + s2[1], "#66CD00");
+            tem = plusParts[0] + ToolClass.ColorString("+" + plusParts[1], "#66CD00");
         }
         else
         {
-            tem = s2[0];
+            tem = plusParts[0];
         }
 
         return tem;
