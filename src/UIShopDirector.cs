@@ -637,8 +637,8 @@ public class UIShopDirector : MonoBehaviour {
 
         shopBagItemIntroT.text = string.Empty;
 
-        var curActiveItem = shopBagItemObjectList.Count;
-        for (int i = 0; i < curActiveItem; ++i)
+        var slotCount = shopBagItemObjectList.Count;
+        for (int i = 0; i < slotCount; ++i)
         {
             if (i < curShopBagItemDataList.Count)
             {
