@@ -460,8 +460,7 @@ public class UIShopDirector : MonoBehaviour {
         weaponImgsObj.SetActive(false);
         shopGearUnitNumObj.SetActive(true);
         shopGearUnitActiveObj.SetActive(false);
-        string ownNum = UserdataController.GetWarehouseItemNum(curGearData.warehouseTag).ToString();
-        shopGearOwnT.text = ownNum.ToString();
+        shopGearOwnT.text = UserdataController.GetWarehouseItemNum(curGearData.warehouseTag).ToString();
         unitImg.sprite = curUnitSprite;
 
         switch (curGearData.warehouseTag)
@@ -545,9 +544,7 @@ public class UIShopDirector : MonoBehaviour {
                 break;
             // Coins are not warehouse items, so the balance replaces the count written above.
             case ShopwarehouseTags.Coin:
-                var a = UserdataController.GetCoin();
-                var b = a.ToString();
-                shopGearOwnT.text = b.ToString();
+                shopGearOwnT.text = UserdataController.GetCoin().ToString();
                 unitImg.sprite = Resources.Load("Images/Item/Coin", typeof(Sprite)) as Sprite;
                 break;
             case ShopwarehouseTags.NoAds:
