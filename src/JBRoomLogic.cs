@@ -523,7 +523,7 @@ public class JBRoomLogic : MonoBehaviour
 
         // The result is expected as "flag^text", for example "true^Robbers escaped". There must be
         // a '^', or index 1 is out of range.
-        bool isRobberWin = ((result.Split('^')[0] == "true") ? true : false);
+        bool isRobberWin = result.Split('^')[0] == "true";
         string descriptionText  = result.Split('^')[1];
 
         PopGameOverNode(isRobberWin);
