@@ -354,7 +354,7 @@ public class JBRoomLogic : MonoBehaviour
             // Draws 4 distinct prison spots first, then fills up to 18 from the other spots;
             // removing the drawn index from both parallel lists keeps position and rotation paired
             // and prevents reuse. The source arrays need at least 4 and 14 entries.
-            while (tempChestAllPos.Count < 4)
+            while (tempChestAllPos.Count < GameDataKit.chestPrisonNum)
             {
                 int tempIndex = UnityEngine.Random.Range(0, tempChestPrisonPos.Count);
                 tempChestAllPos.Add(tempChestPrisonPos[tempIndex]);
@@ -376,7 +376,7 @@ public class JBRoomLogic : MonoBehaviour
             // Chest i here matches item list i+1 and entry i of chestViewIdList, so the order must
             // not change. Chests 18 and 19 go to fixed spots because AllocateChestItem puts the
             // gloves and the key in those two lists.
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < GameDataKit.chestNum; i++)
             {
                 string resourcesPath = string.Empty;
                 GameObject tempChestPhotonObj = null;
@@ -409,8 +409,8 @@ public class JBRoomLogic : MonoBehaviour
 
     public List<ChestItemInfo>[] AllocateChestItem()
     {
-        List<ChestItemInfo>[] returnValue = new List<ChestItemInfo>[20];
-        for (int i = 0; i < 20; i++)
+        List<ChestItemInfo>[] returnValue = new List<ChestItemInfo>[GameDataKit.chestNum];
+        for (int i = 0; i < GameDataKit.chestNum; i++)
         {
             returnValue[i] = new List<ChestItemInfo>();
         }
@@ -419,11 +419,11 @@ public class JBRoomLogic : MonoBehaviour
         int itemCount = tempChestItemList.Count;
 
         List<int[]> chestItemNumEveryList = new List<int[]>();
-        int[,] chestItemNumEvery = new int[20, itemCount];
+        int[,] chestItemNumEvery = new int[GameDataKit.chestNum, itemCount];
         int[] chestItemNumSum = new int[itemCount];
 
         //Initialize chest item num
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < GameDataKit.chestNum; i++)
         {
             for (int j = 0; j < itemCount; j++)
             {
@@ -441,7 +441,7 @@ public class JBRoomLogic : MonoBehaviour
             while (chestItemNumSum[j] < tempChestItemList[j].min)
             {
                 //add 1 to each chest in turn
-                for (int k = 0; k < 20; k++)
+                for (int k = 0; k < GameDataKit.chestNum; k++)
                 {
                     if (chestItemNumEvery[k, j] < tempChestItemList[j].perMax)
                     {
@@ -459,7 +459,7 @@ public class JBRoomLogic : MonoBehaviour
             while (chestItemNumSum[j] > tempChestItemList[j].max)
             {
                 //Reduce 1 from each chest in turn
-                for (int k = 0; k < 20; k++)
+                for (int k = 0; k < GameDataKit.chestNum; k++)
                 {
                     if (chestItemNumEvery[k, j] > tempChestItemList[j].perMin)
                     {
@@ -475,7 +475,7 @@ public class JBRoomLogic : MonoBehaviour
         }
 
         // Translate chest item num info to chest item info
-        for (int x = 0; x < 20; x++)
+        for (int x = 0; x < GameDataKit.chestNum; x++)
         {
             for (int y = 0; y < itemCount; y++)
             {
