@@ -643,25 +643,25 @@ public class JBRoomLogic : MonoBehaviour
                 // Draws 1..999. Values 1..199 give tier 3 (199 values), 200..549 give tier 2
                 // (350), and 550..999 give tier 1 (450).
                 int tempRandomTier = UnityEngine.Random.Range(1, 1000);
-                int tempRindex = 0;
+                int tempTier = 0;
                 if (tempRandomTier < 200)
                 {
                     // Tier 3
-                    tempRindex = 3;
+                    tempTier = 3;
                 }
                 else if(tempRandomTier < 550)
                 {
                     // Tier 2
-                    tempRindex = 2;
+                    tempTier = 2;
                 }
                 else
                 {
                     // Tier 1
-                    tempRindex = 1;
+                    tempTier = 1;
                 }
                     
-                tempDropPropItem2.tag = "Gem-Lv" + tempRindex.ToString();
-                tempDropPropItem2.name = "Gem-Lv" + tempRindex.ToString();
+                tempDropPropItem2.tag = "Gem-Lv" + tempTier.ToString();
+                tempDropPropItem2.name = "Gem-Lv" + tempTier.ToString();
                 tempDropPropItem2.num = 1;
                 tempDropPropItem2.isAi = true;
 
