@@ -157,9 +157,9 @@ public class NetWorkAIControl : MonoBehaviour
         // once here, so changing Attack_radius later does not resize it.
         if(mType== AIType.Active)
         {
-            SphereCollider t = this.gameObject.AddComponent<SphereCollider>();
-            t.radius = Attack_radius;
-            t.isTrigger = true;
+            SphereCollider triggerSphere = this.gameObject.AddComponent<SphereCollider>();
+            triggerSphere.radius = Attack_radius;
+            triggerSphere.isTrigger = true;
         }
     }
 
@@ -245,8 +245,8 @@ public class NetWorkAIControl : MonoBehaviour
     private void SetTarget(float radius)
     {
         Vector2 p = UnityEngine.Random.insideUnitCircle;
-        float degree = UnityEngine.Random.Range(radius * 0.5f, radius);
-        Vector3 p3d = initPos + new Vector3(p.x * degree, 0, p.y * degree);
+        float distance = UnityEngine.Random.Range(radius * 0.5f, radius);
+        Vector3 p3d = initPos + new Vector3(p.x * distance, 0, p.y * distance);
         target.transform.position = p3d;
         mAISeeker.target = target;
     }
@@ -255,10 +255,10 @@ public class NetWorkAIControl : MonoBehaviour
     /// Applies speed, animation and sound for a state. Clients reach it through
     /// StateChangeForNormalClint so visuals match the master.
     /// </summary>
-    private void StateChange(AIState s)
+    private void StateChange(AIState state)
     {
-        mState = s;
-        switch (s)
+        mState = state;
+        switch (state)
         {
             case AIState.Idle:
                 {
@@ -376,9 +376,9 @@ public class NetWorkAIControl : MonoBehaviour
         yield return new WaitForSeconds(0.167f);
         mAnimator.SetBool("attack", false);
     }
-    private void SpeedChange(float s)
+    private void SpeedChange(float factor)
     {
-        mNavMeshAgent.speed = initSpeed * s;
+        mNavMeshAgent.speed = initSpeed * factor;
     }
     /// <summary>
     /// The hit is only forwarded with this AI's viewID. Blood drops in OnBossBeDamaged when the
@@ -426,14 +426,14 @@ public class NetWorkAIControl : MonoBehaviour
                 {
                     // Any player name inside 60% of the attack radius starts a chase; the last
                     // match found becomes the target.
-                    Collider[] c = Physics.OverlapSphere(this.transform.position, Attack_radius * 0.6f);
-                    if (c != null)
+                    Collider[] nearbyColliders = Physics.OverlapSphere(this.transform.position, Attack_radius * 0.6f);
+                    if (nearbyColliders != null)
                     {
-                        foreach (Collider s in c)
+                        foreach (Collider nearbyCollider in nearbyColliders)
                         {
-                            if (s.name.Contains("NetworkPlayer"))
+                            if (nearbyCollider.name.Contains("NetworkPlayer"))
                             {
-                                mAISeeker.target = s.gameObject;
+                                mAISeeker.target = nearbyCollider.gameObject;
                                 StateChange(AIState.Rush);
                             }
                         }
@@ -465,20 +465,20 @@ public class NetWorkAIControl : MonoBehaviour
 
                 // Loot index for AnimalFallProp: Pig 0, Chicken 1, Wolf 2. Other names use 0.
                 string name = this.gameObject.name;
-                int t = 0;
+                int animalType = 0;
                 if (name.Contains("Pig"))
                 {
-                    t = 0;
+                    animalType = 0;
                 }
                 else if (name.Contains("Chicken"))
                 {
-                    t = 1;
+                    animalType = 1;
                 }
                 else if (name.Contains("Wolf"))
                 {
-                    t = 2;
+                    animalType = 2;
                 }
-                JBRoomLogic.mInstance.AnimalFallProp(t, this.transform);
+                JBRoomLogic.mInstance.AnimalFallProp(animalType, this.transform);
                 // The networked destroy waits 2 s so the death animation can play.
                 StartCoroutine(WaitForSecondsToDestory(2));
             }
