@@ -180,8 +180,7 @@ public class NetWorkAIControl : MonoBehaviour
             if (checkTimer > IdleCheckTime)
             {
                 checkTimer = 0;
-                int r = UnityEngine.Random.Range(0, 1);
-                if (r == 0)
+                if (UnityEngine.Random.Range(0, 1) == 0)
                 {
                     SetTarget(Patrol_radius);
                     StateChange(AIState.Patrol);
@@ -246,8 +245,7 @@ public class NetWorkAIControl : MonoBehaviour
     {
         Vector2 p = UnityEngine.Random.insideUnitCircle;
         float distance = UnityEngine.Random.Range(radius * 0.5f, radius);
-        Vector3 p3d = initPos + new Vector3(p.x * distance, 0, p.y * distance);
-        target.transform.position = p3d;
+        target.transform.position = initPos + new Vector3(p.x * distance, 0, p.y * distance);
         mAISeeker.target = target;
     }
 
@@ -407,8 +405,7 @@ public class NetWorkAIControl : MonoBehaviour
     {
         if (e.viewID == mPhotonView.viewID)
         {
-            int Damage = e.damage;
-            decreaseBlood(Damage);
+            decreaseBlood(e.damage);
         }
     }
 
@@ -446,8 +443,7 @@ public class NetWorkAIControl : MonoBehaviour
             {
                 if (mState == AIState.Idle || mState == AIState.Patrol)
                 {
-                    int r = UnityEngine.Random.Range(0, 2);
-                    if (r == 1)
+                    if (UnityEngine.Random.Range(0, 2) == 1)
                     {
                         StateChange(AIState.Flee);
                         SetTarget(Flee_radius);
