@@ -409,12 +409,12 @@ public class RENetworkCharacter : Photon.MonoBehaviour
             playerAttributes = ProtoSerialize.Deserialize<NetworkPlayerAttributes>((byte[])stream.ReceiveNext());
             // 解析布尔值
             networkGlobalBool = (byte)stream.ReceiveNext();
-            useCopCard = ToolClass.GetbitValue(networkGlobalBool, 0) == 1 ? true : false;
-            useSpyCard = ToolClass.GetbitValue(networkGlobalBool, 1) == 1 ? true : false;
-            showFxBlood = ToolClass.GetbitValue(networkGlobalBool, 2) == 1 ? true : false;
-            showFxSprint = ToolClass.GetbitValue(networkGlobalBool, 3) == 1 ? true : false;
-            showFxRage = ToolClass.GetbitValue(networkGlobalBool, 4) == 1 ? true : false;
-            showFxRecovery = ToolClass.GetbitValue(networkGlobalBool, 5) == 1 ? true : false;
+            useCopCard = ToolClass.GetbitValue(networkGlobalBool, 0) == 1;
+            useSpyCard = ToolClass.GetbitValue(networkGlobalBool, 1) == 1;
+            showFxBlood = ToolClass.GetbitValue(networkGlobalBool, 2) == 1;
+            showFxSprint = ToolClass.GetbitValue(networkGlobalBool, 3) == 1;
+            showFxRage = ToolClass.GetbitValue(networkGlobalBool, 4) == 1;
+            showFxRecovery = ToolClass.GetbitValue(networkGlobalBool, 5) == 1;
             correctMainCameraRot = (Quaternion)stream.ReceiveNext();
         }
     }
