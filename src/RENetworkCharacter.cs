@@ -81,7 +81,7 @@ public class RENetworkCharacter : Photon.MonoBehaviour
     /// Six flags packed into one byte per send: bits 0..5 are cop card, spy card, blood, sprint,
     /// rage, recovery. Sender and receiver must use the same bit order.
     /// </summary>
-    private byte networkGlobalBool;
+    private byte networkFlags;
 
     // 第一人称 视角设置渲染
     private void FirstPersonView()
@@ -389,14 +389,14 @@ public class RENetworkCharacter : Photon.MonoBehaviour
             stream.SendNext(ProtoSerialize.Serialize<NetworkPlayerAttributes>(playerAttributes));
 
             // Cleared each send so bits from the previous frame do not linger.
-            networkGlobalBool = 0;
-            networkGlobalBool = ToolClass.SetBitValue(networkGlobalBool, 0, useCopCard);
-            networkGlobalBool = ToolClass.SetBitValue(networkGlobalBool, 1, useSpyCard);
-            networkGlobalBool = ToolClass.SetBitValue(networkGlobalBool, 2, showFxBlood);
-            networkGlobalBool = ToolClass.SetBitValue(networkGlobalBool, 3, showFxSprint);
-            networkGlobalBool = ToolClass.SetBitValue(networkGlobalBool, 4, showFxRage);
-            networkGlobalBool = ToolClass.SetBitValue(networkGlobalBool, 5, showFxRecovery);
-            stream.SendNext(networkGlobalBool);
+            networkFlags = 0;
+            networkFlags = ToolClass.SetBitValue(networkFlags, 0, useCopCard);
+            networkFlags = ToolClass.SetBitValue(networkFlags, 1, useSpyCard);
+            networkFlags = ToolClass.SetBitValue(networkFlags, 2, showFxBlood);
+            networkFlags = ToolClass.SetBitValue(networkFlags, 3, showFxSprint);
+            networkFlags = ToolClass.SetBitValue(networkFlags, 4, showFxRage);
+            networkFlags = ToolClass.SetBitValue(networkFlags, 5, showFxRecovery);
+            stream.SendNext(networkFlags);
             // Camera local rotation lets remote clients turn the head and right arm toward where
             // this player looks.
             stream.SendNext(mainCameraTransform.localRotation);
@@ -408,13 +408,13 @@ public class RENetworkCharacter : Photon.MonoBehaviour
             m_PlayerState = (ObveVo.REPlayerState)stream.ReceiveNext();
             playerAttributes = ProtoSerialize.Deserialize<NetworkPlayerAttributes>((byte[])stream.ReceiveNext());
             // 解析布尔值
-            networkGlobalBool = (byte)stream.ReceiveNext();
-            useCopCard = ToolClass.GetbitValue(networkGlobalBool, 0) == 1;
-            useSpyCard = ToolClass.GetbitValue(networkGlobalBool, 1) == 1;
-            showFxBlood = ToolClass.GetbitValue(networkGlobalBool, 2) == 1;
-            showFxSprint = ToolClass.GetbitValue(networkGlobalBool, 3) == 1;
-            showFxRage = ToolClass.GetbitValue(networkGlobalBool, 4) == 1;
-            showFxRecovery = ToolClass.GetbitValue(networkGlobalBool, 5) == 1;
+            networkFlags = (byte)stream.ReceiveNext();
+            useCopCard = ToolClass.GetbitValue(networkFlags, 0) == 1;
+            useSpyCard = ToolClass.GetbitValue(networkFlags, 1) == 1;
+            showFxBlood = ToolClass.GetbitValue(networkFlags, 2) == 1;
+            showFxSprint = ToolClass.GetbitValue(networkFlags, 3) == 1;
+            showFxRage = ToolClass.GetbitValue(networkFlags, 4) == 1;
+            showFxRecovery = ToolClass.GetbitValue(networkFlags, 5) == 1;
             correctMainCameraRot = (Quaternion)stream.ReceiveNext();
         }
     }
