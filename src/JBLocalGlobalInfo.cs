@@ -301,7 +301,7 @@ public class JBLocalGlobalInfo : MonoBehaviour
         char[] insidedDoorStatus = JBNetworkGlobalInfo.mInstance.handleStausStr.Split('^')[1].ToCharArray();
         for (int i = 0; i < handleInItemList.Count; i++)
         {
-            handleInItemList[i].GetComponent<HandleItemManager>().UpdateDoorItemForNewPlayer(insidedDoorStatus[i] == '1' ? true : false, outsideDoorStatus[i] == '1' ? true : false, i);
+            handleInItemList[i].GetComponent<HandleItemManager>().UpdateDoorItemForNewPlayer(insidedDoorStatus[i] == '1', outsideDoorStatus[i] == '1', i);
         }
     }
 
