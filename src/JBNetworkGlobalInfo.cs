@@ -188,8 +188,7 @@ public class JBNetworkGlobalInfo : Photon.MonoBehaviour
             isPlaying = true;
             // About half of rounds start at night, with the counter set as though a full day had
             // just passed.
-            int rTmp = Random.Range(1, 1000);
-            if (rTmp > 500)
+            if (Random.Range(1, 1000) > 500)
             {
                 isNight = true;
                 dayOrNightPastTime = dayCycle;
