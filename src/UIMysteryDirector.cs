@@ -331,8 +331,7 @@ public class UIMysteryDirector : MonoBehaviour {
             default:
                 unitNumberObj.SetActive(true);
                 unitHandbookObj.SetActive(false);
-                string unitNumber = UserdataController.GetWarehouseItemNum(curGearData.tag).ToString();
-                MysteryGearOwnT.text = unitNumber.ToString();
+                MysteryGearOwnT.text = UserdataController.GetWarehouseItemNum(curGearData.tag).ToString();
                 break;
         }
     }
@@ -369,7 +368,7 @@ public class UIMysteryDirector : MonoBehaviour {
     void Update()
     {
         coins = UserdataController.GetCoin();
-        MysteryCoinT.text = ((int)coins).ToString();
+        MysteryCoinT.text = coins.ToString();
 
         time_refesh += Time.deltaTime;
         if (mysteryCanvas.activeInHierarchy)
