@@ -93,7 +93,7 @@ public class UIMysteryDirector : MonoBehaviour {
         // A new random set is drawn when nothing is saved or when a restock was requested;
         // otherwise the saved set is rebuilt.
         if(lastRefreshResult == string.Empty || refresh_flag == true) {
-            string wrongMutexTagOutput = string.Empty;
+            string refreshOut = string.Empty;
             curMysteryGearDataList = GameDataKit.GetMysteryItemList();
             for(int i = 0; i < curMysteryGearDataList.Count; ++i) {
                 // Assumes the item list holds no more than the 4 entries of refreshItems.
@@ -101,18 +101,18 @@ public class UIMysteryDirector : MonoBehaviour {
                 refreshItems[i].curnum = curMysteryGearDataList[i].curnum;
                 refreshItems[i].curprice = curMysteryGearDataList[i].curprice;
                 refreshItems[i].curdiscount = curMysteryGearDataList[i].curdiscount;
-                wrongMutexTagOutput = wrongMutexTagOutput + refreshItems[i].tag + "," + refreshItems[i].curnum + "," + refreshItems[i].curprice + "," + refreshItems[i].curdiscount + ";";
+                refreshOut = refreshOut + refreshItems[i].tag + "," + refreshItems[i].curnum + "," + refreshItems[i].curprice + "," + refreshItems[i].curdiscount + ";";
             }
 
-            UserdataController.SetMysteryRefreshLastResult(wrongMutexTagOutput);
+            UserdataController.SetMysteryRefreshLastResult(refreshOut);
             refresh_flag = false;
         } else {
-            string[] mutexTagLines = lastRefreshResult.Split(';');
+            string[] savedItemLines = lastRefreshResult.Split(';');
             List<MysteryItemData> originalMysteryItemDataList = new List<MysteryItemData>();
             originalMysteryItemDataList = JBXmlReader.mInstance.mysteryItemDataList;
             // The trailing ';' leaves an empty last part, which this bound skips.
-            for(int i = 0; i < mutexTagLines.Length - 1; ++i) {
-                string[] items = mutexTagLines[i].Split(',');
+            for(int i = 0; i < savedItemLines.Length - 1; ++i) {
+                string[] items = savedItemLines[i].Split(',');
                 refreshItems[i].tag = items[0];
                 refreshItems[i].curnum = int.Parse(items[1]);
                 refreshItems[i].curprice = int.Parse(items[2]);
