@@ -117,7 +117,7 @@ public class UISkinManagerInStore : MonoBehaviour
 
         string skinName = UserdataController.GetCurSkinName();
         UserdataController.SetCurSkinName(skinName);
-        curSkinData = FindSkinDataById(skinName);
+        curSkinData = FindSkinDataByName(skinName);
 
         CheckSkinStatus();
     }
@@ -192,7 +192,7 @@ public class UISkinManagerInStore : MonoBehaviour
     /// Besides finding the skin, this moves both the selected and the equipped index onto the
     /// match.
     /// </summary>
-    private ShopSkinData FindSkinDataById(string _SkinName)
+    private ShopSkinData FindSkinDataByName(string _SkinName)
     {
         for (int i = 0; i < allSkinDataList.Count; i++)
         {
