@@ -96,13 +96,13 @@ public class UISkinManagerInStore : MonoBehaviour
 
         for (int i = 0; i < customSkinEntityList.Count; i++)
         {
-            ShopSkinData tem = new ShopSkinData();
-            tem.id = systemSkinDataList.Count + i;
-            tem.name = customSkinEntityList[i].name;
-            tem.price = "0";
-            tem.intro = customSkinEntityList[i].name;
-            tem.isCustom = true;
-            allSkinDataList.Add(tem);
+            ShopSkinData customSkinData = new ShopSkinData();
+            customSkinData.id = systemSkinDataList.Count + i;
+            customSkinData.name = customSkinEntityList[i].name;
+            customSkinData.price = "0";
+            customSkinData.intro = customSkinEntityList[i].name;
+            customSkinData.isCustom = true;
+            allSkinDataList.Add(customSkinData);
         }
     }
 
