@@ -46,8 +46,7 @@ public class ToolClass : MonoBehaviour
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = eventTriggerType;
         entry.callback = new EventTrigger.TriggerEvent();
-        UnityAction<BaseEventData> callback = new UnityAction<BaseEventData>(actionName);
-        entry.callback.AddListener(callback);
+        entry.callback.AddListener(new UnityAction<BaseEventData>(actionName));
         trigger.triggers.Add(entry);
     }
 
