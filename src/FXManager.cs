@@ -28,7 +28,7 @@ public class FXManager : MonoBehaviour {
 	/// </summary>
 	public void FX_Blood(Vector3 position, Quaternion rotation, float time_destroy, out GameObject obj)
 	{
-		obj = (GameObject)Instantiate(FX_bloodObj, position, rotation);
+		obj = Instantiate(FX_bloodObj, position, rotation);
 		Destroy(obj, time_destroy);
 	}
 
@@ -37,7 +37,7 @@ public class FXManager : MonoBehaviour {
 	/// </summary>
 	public void FX_PotionSprite(Vector3 position, Quaternion rotation, float time_destroy, out GameObject obj)
 	{
-		obj = (GameObject)Instantiate(FX_dustObj, position, rotation);
+		obj = Instantiate(FX_dustObj, position, rotation);
 		Destroy(obj, time_destroy);
 	}
 
@@ -62,13 +62,13 @@ public class FXManager : MonoBehaviour {
 
 	public void FX_PostionRage(Vector3 position, Quaternion rotation, float time_destroy,out GameObject obj)
 	{
-		obj = (GameObject)Instantiate(FX_potionRageObj, position, rotation);
+		obj = Instantiate(FX_potionRageObj, position, rotation);
 		Destroy(obj,time_destroy);
 	}
 
 	public void FX_PotionRecovery(Vector3 position, Quaternion rotation, float time_destroy, out GameObject obj)
 	{
-		obj = (GameObject)Instantiate(FX_potionRecoveryObj, position, rotation);
+		obj = Instantiate(FX_potionRecoveryObj, position, rotation);
 		Destroy(obj, time_destroy);
 	}
 }   // FXManager 结束
