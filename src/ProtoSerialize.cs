@@ -12,7 +12,7 @@ public class ProtoSerialize
     {
         using (var stream = new MemoryStream())
         {
-            Serializer.Serialize((Stream)stream, (T)obj);
+            Serializer.Serialize(stream, (T)obj);
             // Copies only the written bytes. GetBuffer returns the whole internal buffer, which
             // can be longer than the data.
             byte[] buffer = new byte[stream.Position];
@@ -28,7 +28,7 @@ public class ProtoSerialize
     {
         using (var ms = new MemoryStream(serializationBytes))
         {
-            return Serializer.Deserialize<T>((Stream)ms);
+            return Serializer.Deserialize<T>(ms);
         }
     }
 }
