@@ -9,7 +9,7 @@ public class LoadingImg : MonoBehaviour
 	{
 	    // Incremental loops add -135 degrees per 1-second cycle (-135, -270, -405, ...), and -1
 	    // repeats forever.
-	    var t1 = transform.DORotate(new Vector3(0, 0, -135), 1, RotateMode.Fast).SetLoops(-1, LoopType.Incremental);
+	    transform.DORotate(new Vector3(0, 0, -135), 1, RotateMode.Fast).SetLoops(-1, LoopType.Incremental);
 	}
 
 }
