@@ -42,7 +42,7 @@ public class Arrow : UnityEngine.MonoBehaviour
 
         // The lifetime only removes arrows still in flight; a stuck arrow is removed by the 3
         // second destroy on its holder instead.
-        if (timeCount > lifeTime && moving == true)
+        if (timeCount > lifeTime && moving)
         {
             Destroy(gameObject);
         }
