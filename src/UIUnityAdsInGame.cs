@@ -102,32 +102,32 @@ public class UIUnityAdsInGame : MonoBehaviour {
 
     /// <summary>
     /// Range(1, 10000) gives 1..9999. Roughly 20% coins, then 20% each for recovery, sprint and
-    /// rage potions, and the rest a Handle. Within coins, b over 800 gives 3 (about 20%), over 400
+    /// rage potions, and the rest a Handle. Within coins, coinRoll over 800 gives 3 (about 20%), over 400
     /// gives 2 (about 40%), else 1.
     /// </summary>
     public void VideoPlaySucess() {
-        int a = Random.Range(1, 10000);
-        if (a > 8000) {
+        int rewardRoll = Random.Range(1, 10000);
+        if (rewardRoll > 8000) {
             int coin = 0;
-            int b = Random.Range(1, 1000);
-            if (b > 800) {
+            int coinRoll = Random.Range(1, 1000);
+            if (coinRoll > 800) {
                 coin = 3;
-            } else if (b > 400) {
+            } else if (coinRoll > 400) {
                 coin = 2;
             } else {
                 coin = 1;
             }
             UIGameManager.mInstance.PopTipNode("Congratulations on getting Coin X " + coin + ".");
             UserdataController.AddCoin(coin);
-        } else if(a > 6000) {
+        } else if(rewardRoll > 6000) {
             UIGameManager.mInstance.PopTipNode("Congratulations on getting a Recovery Potion, and it's working.");
             // The potion takes effect at once on the local character; it is never stored in the
             // bag.
             JBRoomLogic.mInstance.localCharacter.playerLogic.UsingRecoveryPotion();
-        } else if (a > 4000) {
+        } else if (rewardRoll > 4000) {
             UIGameManager.mInstance.PopTipNode("Congratulations on getting a Sprint Potion, and it's working.");
             JBRoomLogic.mInstance.localCharacter.playerLogic.UsingSprintPotion();
-        } else if (a > 2000) {
+        } else if (rewardRoll > 2000) {
             UIGameManager.mInstance.PopTipNode("Congratulations on getting a Rage Potion, and it's working.");
             JBRoomLogic.mInstance.localCharacter.playerLogic.UsingRagePotion();
         }
