@@ -51,14 +51,14 @@ public class HandleItemManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A late joiner's inside handle: inside tells whether it is fitted, outside whether the door is
+    /// A late joiner's inside handle: active tells whether it is fitted, open whether the door is
     /// open.
     /// </summary>
-    public void UpdateDoorItemForNewPlayer(bool inside, bool outside, int index)
+    public void UpdateDoorItemForNewPlayer(bool active, bool open, int index)
     {
-        handleActive = inside;
-        handleDown = outside;
-        SetDoorOpen(outside, index);
+        handleActive = active;
+        handleDown = open;
+        SetDoorOpen(open, index);
     }
 
     // The door is shared, so the handle on its other side learns the new state too.
