@@ -69,13 +69,13 @@ public class JoystickHide : MonoBehaviour
         else
         {
             LOldPos = Pos;
-            Vector2 ScreenPos = Camera.main.ScreenToWorldPoint(Pos);
+            Vector2 WorldPos = Camera.main.ScreenToWorldPoint(Pos);
             Joystick.gameObject.SetActive(true);
             BackGrounds
                 .gameObject.SetActive(true);
             StillTouch = true;
-            Joystick.position = new Vector3(ScreenPos.x,ScreenPos.y, Joystick.position.z);
-            BackGrounds.position = new Vector3(ScreenPos.x, ScreenPos.y, BackGrounds.position.z);
+            Joystick.position = new Vector3(WorldPos.x,WorldPos.y, Joystick.position.z);
+            BackGrounds.position = new Vector3(WorldPos.x, WorldPos.y, BackGrounds.position.z);
         }
         
 
@@ -93,19 +93,19 @@ public class JoystickHide : MonoBehaviour
             MoveVector = LPos - LOldPos;
             StillTouch = true;
             
-            Vector3 ScreenPos = Camera.main.ScreenToWorldPoint(Pos);
+            Vector3 WorldPos = Camera.main.ScreenToWorldPoint(Pos);
             // Comparing the squared distance to 9 keeps the knob within 3 world units of the
             // background without a square root. An offset of (3,4) gives 25 > 9, so the knob lands
             // at (1.8,2.4).
-            if(Mathf.Pow(ScreenPos.x-BackGrounds.position.x,2) + Mathf.Pow(ScreenPos.y - BackGrounds.position.y,2) > 9f)
+            if(Mathf.Pow(WorldPos.x-BackGrounds.position.x,2) + Mathf.Pow(WorldPos.y - BackGrounds.position.y,2) > 9f)
             {
-                Vector2 Vec = new Vector2(ScreenPos.x - BackGrounds.position.x, ScreenPos.y - BackGrounds.position.y).normalized;
+                Vector2 Vec = new Vector2(WorldPos.x - BackGrounds.position.x, WorldPos.y - BackGrounds.position.y).normalized;
                 Joystick.position = new Vector3(BackGrounds.position.x+Vec.x*3, BackGrounds.position.y+Vec.y*3, Joystick.position.z);
 
             }
             else
             {
-                Joystick.position = new Vector3(ScreenPos.x, ScreenPos.y, Joystick.position.z);
+                Joystick.position = new Vector3(WorldPos.x, WorldPos.y, Joystick.position.z);
             }
         }
 
