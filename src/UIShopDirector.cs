@@ -170,7 +170,7 @@ public class UIShopDirector : MonoBehaviour {
         // is left as it was.
         string skinName = UserdataController.GetCurSkinName();
         UserdataController.SetCurSkinName(skinName);
-        curSkinData = FindSkinDataById(skinName);
+        curSkinData = FindSkinDataByName(skinName);
 
         CheckSkinStatus();
     }
@@ -238,7 +238,7 @@ public class UIShopDirector : MonoBehaviour {
         }
     }
 
-    private ShopSkinData FindSkinDataById(string _SkinName)
+    private ShopSkinData FindSkinDataByName(string _SkinName)
     {
         foreach (ShopSkinData d in allShopSkinDataList)
         {
